@@ -1,0 +1,15 @@
+namespace M3Game
+{
+#if WINDOWS || XBOX
+	static class Program
+	{
+		static void Main(string[] args)
+		{
+			using (Game1 game = new Game1())
+			{
+				game.Run();
+			}
+		}
+	}
+#endif
+}
