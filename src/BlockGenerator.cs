@@ -1,3 +1,4 @@
+using Match3Game;
 using System;
 using System.Collections.Generic;
 using System.Linq;

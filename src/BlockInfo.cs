@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
@@ -223,10 +222,10 @@ public class BlockInfo
                                     cGridY * 50 + game.LevelOffsetY + yOffset + nBorder,
                                     50 - (nBorder * 2), 50 - (nBorder * 2)), null, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
         spriteBatch.End();
-        spriteBatch.Begin(SpriteBlendMode.Additive);
+        spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
         spriteBatch.Draw(borderImage, new Rectangle(cGridX * 50 + game.LevelOffsetX + xOffset + nBorder,
                             cGridY * 50 + game.LevelOffsetY + yOffset + nBorder,
-                            50 - (nBorder * 2), 50 - (nBorder * 2)), null, new Color(Color.White, (byte)(boardModifier.scaleInt(250))), 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
+                            50 - (nBorder * 2), 50 - (nBorder * 2)), null, Color.White * ((byte)(boardModifier.scaleInt(250)) / 255f), 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
         
         spriteBatch.End();
         spriteBatch.Begin();

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Aldanex.Utils;
 
 public class BombBlockInfo : SpecialBlockInfo
 {

@@ -47,13 +47,13 @@ class CreditsDialog : GameDialog //this creates a pop-up dialog frame
         // A and B both close the dialog with the same click sound.
         if (input.buttonHit(Buttons.A))
         {
-            Audio.Instance.Manager.playSound("menuClick", 100);
+            Aldanex.Audio.Instance.Manager.playSound("menuClick", 100);
             callingScreen.popDialog();
         }
 
         if (input.buttonHit(Buttons.B))
         {
-            Audio.Instance.Manager.playSound("menuClick", 100);
+            Aldanex.Audio.Instance.Manager.playSound("menuClick", 100);
             callingScreen.popDialog();
         }
 

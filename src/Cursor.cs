@@ -53,8 +53,8 @@ class Cursor
         spriteBatch.Begin();
         spriteBatch.Draw(cursorInfo.image, Match3Piece.getRect(gameLevel, posX, posY, 0, 0), Color.GreenYellow);
         spriteBatch.End();
-        spriteBatch.Begin(SpriteBlendMode.Additive);
-        spriteBatch.Draw(cursorInfo.image, Match3Piece.getRect(gameLevel, posX, posY, 0, 0), new Color(Color.Orange, (byte)modifier.scaleInt(255)));
+        spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
+        spriteBatch.Draw(cursorInfo.image, Match3Piece.getRect(gameLevel, posX, posY, 0, 0), Color.Orange * ((byte)modifier.scaleInt(255) / 255f));
         spriteBatch.End();
     }
 }

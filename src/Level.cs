@@ -1,3 +1,4 @@
+using Match3Game;
 using System;
 using System.Collections.Generic;
 
@@ -833,7 +834,7 @@ public class Level
     {
         levelLoadInfo levelInfo = new levelLoadInfo();
         XmlSerializer xs = new XmlSerializer(typeof(levelLoadInfo));
-        TextReader fileReader = new StreamReader("Content\\" + fileName);
+        TextReader fileReader = new StreamReader(("Content\\" + fileName).Replace('\\', '/'));
 
         //grab the level
         levelInfo = (levelLoadInfo)xs.Deserialize(fileReader);
@@ -2101,23 +2102,26 @@ public class Level
     }
 
     #region Draw
+    // Render states of the stencil passes in draw, handed to SpriteBatch.Begin. Depth testing stays
+    // off, as SpriteBatch had it.
+    static readonly BlendState noColour = new BlendState { ColorWriteChannels = ColorWriteChannels.None };
+    static readonly DepthStencilState stencilMark = new DepthStencilState { DepthBufferEnable = false, StencilEnable = true,
+        StencilFunction = CompareFunction.Always, StencilPass = StencilOperation.Replace, ReferenceStencil = 1 };
+    static readonly DepthStencilState stencilInside = new DepthStencilState { DepthBufferEnable = false, StencilEnable = true,
+        StencilFunction = CompareFunction.Equal, ReferenceStencil = 1 };
+    static readonly DepthStencilState stencilOutside = new DepthStencilState { DepthBufferEnable = false, StencilEnable = true,
+        StencilFunction = CompareFunction.NotEqual, ReferenceStencil = 1 };
+
     public void draw(SpriteBatch spriteBatch)
     {
         GraphicsDevice device = mainGame.GraphicsDevice;
 
         // Stencil masking: the first pass marks every cell area with 1 without drawing colour. The
         // second pass draws only inside that area. The last pass draws only outside it.
-        device.RenderState.StencilEnable = true;
-
         device.Clear(ClearOptions.Stencil, Color.Black, 0.0f, 0);
 
-        spriteBatch.Begin();
-
         //Clear
-        device.RenderState.ColorWriteChannels = ColorWriteChannels.None;
-        device.RenderState.StencilFunction = CompareFunction.Always;
-        device.RenderState.StencilPass = StencilOperation.Replace;
-        device.RenderState.ReferenceStencil = 1;
+        spriteBatch.Begin(SpriteSortMode.Deferred, noColour, null, stencilMark, null);
 
         //make the backdrop color for the level
         for (int x = 0; x < LEVEL_WIDTH; x++)
@@ -2130,10 +2134,8 @@ public class Level
 
         spriteBatch.End();
 
-        spriteBatch.Begin();
-        device.RenderState.ColorWriteChannels = ColorWriteChannels.All;
         // Drawn only where the stencil is 1, which is inside the board.
-        device.RenderState.StencilFunction = CompareFunction.Equal;
+        spriteBatch.Begin(SpriteSortMode.Deferred, null, null, stencilInside, null);
 
         //draw the pane for each level item, this goes bottom up, so drawing all panes first
         //then all cells means the level looks consistent and flat. We need to draw base below
@@ -2196,7 +2198,7 @@ public class Level
         //a little extra shine, that's what real coders do in the time between releases!
         if (drawSheen)
         {
-            spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.BackToFront, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.Additive, null, stencilInside, null);
 
             foreach (Match3Piece m in gamePieces)
             {
@@ -2211,11 +2213,9 @@ public class Level
             spriteBatch.End();
         }
 
-        spriteBatch.Begin();
-        device.RenderState.ColorWriteChannels = ColorWriteChannels.All;
         // Panes shifted 10 px, drawn only where the stencil is not 1. They cover pieces outside
         // the board, such as pieces spawning at row -1.
-        device.RenderState.StencilFunction = CompareFunction.NotEqual;
+        spriteBatch.Begin(SpriteSortMode.Deferred, null, null, stencilOutside, null);
 
         //use the stencil cut them out so they don't draw over the pieces either. they're at the top to hide
         //spawns and works with the new double item destruction
@@ -2228,9 +2228,6 @@ public class Level
         }
 
         spriteBatch.End();
-
-        //we dont' need this anymore, save some cycles
-        device.RenderState.StencilEnable = false;
 
         theHint.draw(spriteBatch, this);
 

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
 
 using Aldanex.Audio;
-using Aldanex.Utils;
 using Aldanex.GUI;
 using Aldanex.GUI.Modifiers;
 using Aldanex.Particles;
@@ -228,7 +227,7 @@ public class LevelPanel
 		if (gaugeLevel == GAUGE_MAX)
 		{
 			spriteBatch.Draw(GaugeFull, GaugeDestRect, GaugeSourceRect, Color.White);
-			spriteBatch.Draw(GaugeMax, GaugeDestRect, GaugeSourceRect, new Color(Color.White, (byte)modifier.scaleInt(255)));
+			spriteBatch.Draw(GaugeMax, GaugeDestRect, GaugeSourceRect, Color.White * ((byte)modifier.scaleInt(255) / 255f));
 		}
 		else
 		{

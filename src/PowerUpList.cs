@@ -1,3 +1,6 @@
+using Match3Game;
+using Match3;
+
 /// <summary>
 /// The set of power-up tiles that can be spawned.
 /// </summary>

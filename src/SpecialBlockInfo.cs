@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
@@ -63,10 +62,9 @@ public class SpecialBlockInfo : BlockInfo
         // This swaps the batch the same way the base border does, so callers must expect a plain
         // Begin to be active afterwards.
         spriteBatch.End();
-        spriteBatch.Begin(SpriteBlendMode.Additive);
+        spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
         spriteBatch.Draw(specialBorder, new Rectangle(cGridX * 50 + game.LevelOffsetX + xOffset,
-            cGridY * 50 + game.LevelOffsetY + yOffset, 50, 50), null, new Color(Color.White, 
-                (byte)(boardModifier.scaleInt(250))), 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
+            cGridY * 50 + game.LevelOffsetY + yOffset, 50, 50), null, Color.White * ((byte)(boardModifier.scaleInt(250)) / 255f), 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
         spriteBatch.End();
         spriteBatch.Begin();
     }

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.GamerServices;
 
 using Aldanex.Gamestate;
-using Aldanex.Efxs;
 using Aldanex.GUI;
 using Aldanex.GUI.Modifiers;
 

@@ -1,3 +1,4 @@
+using Match3;
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -5,8 +6,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 
 using Aldanex;
 using Aldanex.Gamestate;
@@ -89,7 +88,7 @@ class InGameDialog : GameDialog
 
     public void reset()
     {
-        Particles.Instance.Manager.Clear("m3level");
+        Aldanex.Particles.Instance.Manager.Clear("m3level");
         thePanel.position = new Vector2(0, 0);
     }
     /// <summary>
@@ -98,7 +97,7 @@ class InGameDialog : GameDialog
     /// </summary>
     public void prepareLevel()
     {
-        Particles.Instance.Manager.Clear("magic");
+        Aldanex.Particles.Instance.Manager.Clear("magic");
         gameLevel = new Level(MintGame.instance, M3Game.Game1.instance.gameLevels.currentLevel);
         gameLevel.loadContent(content);
         gameLevel.init(thePanel);
@@ -107,7 +106,7 @@ class InGameDialog : GameDialog
         screenSate = currentState.guiShowing;
         screenDecals.Clear();
         // Five music tracks rotate by level number: level 7 plays "level2".
-        Audio.Instance.Manager.playMusic("level" + (M3Game.Game1.instance.gameLevels.currentLevel.levelNumber % 5), 500);
+        Aldanex.Audio.Instance.Manager.playMusic("level" + (M3Game.Game1.instance.gameLevels.currentLevel.levelNumber % 5), 500);
         thePanel.reset();
     }
 
@@ -123,7 +122,7 @@ class InGameDialog : GameDialog
     protected override void onHide()
     {
         base.onHide();
-        Particles.Instance.Manager.Clear("magic");
+        Aldanex.Particles.Instance.Manager.Clear("magic");
     }
 
     protected override void processMessage(String message)
@@ -232,7 +231,7 @@ class InGameDialog : GameDialog
                 {
                     preplayertimer = 2000;
                     screenDecals.Add(new ScaleImageDecal(goToast, new Vector2(640, 360), 1.5f,preplayertimer,0,"Play!!"));
-                    Audio.Instance.Manager.playSound("levelstart", 200);
+                    Aldanex.Audio.Instance.Manager.playSound("levelstart", 200);
                     screenSate = currentState.playing;
                     // This local hides the currentLevel field; the tip is chosen by the level's
                     // own number, and only numbers 0 to 8 have a tip.
@@ -248,7 +247,7 @@ class InGameDialog : GameDialog
                 if (preplayertimer <= 0)
                 {
                     screenSate = currentState.playing;
-                    Audio.Instance.Manager.playSound("levelstart", 200);
+                    Aldanex.Audio.Instance.Manager.playSound("levelstart", 200);
                     screenDecals.Add(new ScaleTextDecal(completeFont, new Vector2(640, 360), 1.5f, 1000, 0, "Go"));
                 } 
                 break;
@@ -273,8 +272,8 @@ class InGameDialog : GameDialog
                 
                 if (dieTrans < 0)
                 {
-                    Audio.Instance.Manager.playMusic("levelend", 2000);
-                    Audio.Instance.Manager.playSound("levelend", 200);
+                    Aldanex.Audio.Instance.Manager.playMusic("levelend", 2000);
+                    Aldanex.Audio.Instance.Manager.playSound("levelend", 200);
                     screenDecals.Add(new ScaleImageDecal(wolldoneToast, new Vector2(640, 360), 2.5f, 2000, 0, "Level Complete"));
                     screenSate = currentState.piecesDying;
                     // 2500 is a marker for the first frame of piecesDying; the decrement straight
@@ -290,7 +289,7 @@ class InGameDialog : GameDialog
                 {
                     nextKill--;
                     gameLevel.killAll();
-                    Particles.Instance.Manager.Clear("magic");
+                    Aldanex.Particles.Instance.Manager.Clear("magic");
                 }
                 nextKill-=(int)gameTime.ElapsedGameTime.Milliseconds;
                 if (nextKill <= 0)

@@ -1,7 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Aldanex.Sprites;
-using Aldanex.Tweens;
 
 /// <summary>
 /// Base for level objects that are updated and drawn each frame; alive can only be set by derived

@@ -26,7 +26,7 @@ public class sbagBlockInfo : SpecialBlockInfo
     {
         // 10,000,000 ticks is one second, used as a fixed game time for placing the power-up.
         TimeSpan x = new TimeSpan(10000000);
-        GameTime gt = new GameTime(x, x, x, x);
+        GameTime gt = new GameTime(x, x);
 
         gameLevel.killBlock(piece.gridX, piece.gridY, 0);
         Match3Piece np = null;

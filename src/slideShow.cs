@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Storage;
 
 /// <summary>
 /// Plays a named sequence of slides, holding each for its timeSpan and then cross-fading into the
@@ -187,7 +186,7 @@ public class slideShow
                 byte alpha = (byte)(((float)slideTimer / (float)slides[cSequence[cSlide]].transPeriod) * 250.0f);
 
                 spriteBatch.Draw(slides[cSequence[cSlide + 1]].texture, new Vector2(movRect.X, movRect.Y),
-                    new Color(Color.White, alpha));
+                    Color.White * (alpha / 255f));
             }
         }
         else
@@ -200,7 +199,7 @@ public class slideShow
                 byte alpha = (byte)(((float)slideTimer / (float)slides[cSequence[cSlide]].transPeriod) * 250.0f);
 
                 spriteBatch.Draw(slides[cSequence[cSlide + 1]].texture, movRect,
-                    new Color(Color.White, alpha));
+                    Color.White * (alpha / 255f));
             }
         }
         spriteBatch.End(); 
@@ -225,7 +224,7 @@ public class slideShow
                 byte alpha = (byte)(((float)slideTimer / (float)slides[cSequence[cSlide]].transPeriod) * 250.0f);
 
                 spriteBatch.Draw(slides[cSequence[cSlide + 1]].texture, new Vector2(movRect.X, movRect.Y),
-                    new Color(Color.White, alpha));
+                    Color.White * (alpha / 255f));
             }
         }
         else
@@ -238,7 +237,7 @@ public class slideShow
                 byte alpha = (byte)(((float)slideTimer / (float)slides[cSequence[cSlide]].transPeriod) * 250.0f);
 
                 spriteBatch.Draw(slides[cSequence[cSlide + 1]].texture, movRect,
-                    new Color(Color.White, alpha));
+                    Color.White * (alpha / 255f));
             }
         }
         spriteBatch.End(); 

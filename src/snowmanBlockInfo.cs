@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Aldanex.Utils;
 using Aldanex.Audio;
 using Microsoft.Xna.Framework.Content;
 

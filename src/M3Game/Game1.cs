@@ -13,6 +13,9 @@ using Aldanex.Interface.Transitions;
 
 namespace M3Game
 {
+    using Match3Game;
+    using Match3;
+
     /// <summary>
     /// This is the main type for your game
     /// </summary>

@@ -49,7 +49,7 @@ namespace Match3
         /// </summary>
         public override bool onSelect(Level gameLevel, Match3Piece piece)
         {
-            Audio.Instance.Manager.playSound("cracker", 200);
+            Aldanex.Audio.Instance.Manager.playSound("cracker", 200);
             if (gameLevel.bonusReady)
             {
                 gameLevel.useBonus();
@@ -103,7 +103,7 @@ namespace Match3
         /// </summary>
         public override bool onSelect(Level gameLevel, Match3Piece piece)
         {
-            Audio.Instance.Manager.playSound("cracker", 200);
+            Aldanex.Audio.Instance.Manager.playSound("cracker", 200);
             if (gameLevel.bonusReady)
             {
                 gameLevel.useBonus();

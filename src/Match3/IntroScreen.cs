@@ -38,7 +38,7 @@ namespace Match3
             // The sequence is started again after init so playback begins from the first slide
             // even if init changed the slide state.
             slides.playSequence(new string[] { "1","2","3","4","5","6","7","8","9" });
-			Audio.Instance.Manager.playSound("tick");
+			Aldanex.Audio.Instance.Manager.playSound("tick");
         }
 
         public override void loadContent()
@@ -78,7 +78,7 @@ namespace Match3
             // into the load screen.
             if (input.waitForButtonPress())
             {
-                Audio.Instance.Manager.clearSounds();
+                Aldanex.Audio.Instance.Manager.clearSounds();
                 changeScreen("loadscreen",null);
             }
 
@@ -86,7 +86,7 @@ namespace Match3
             // showing.
             if (slides.currentSlide() == 1 && !startedMusic)
             {
-                Audio.Instance.Manager.playMusic("title", 500);
+                Aldanex.Audio.Instance.Manager.playMusic("title", 500);
                 startedMusic = true;
             }
             if (slides.isPlaying())

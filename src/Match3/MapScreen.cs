@@ -92,7 +92,7 @@ namespace Match3
             slideDir = direction;
             sliding = true;
 
-            Audio.Instance.Manager.playSound("menuSelect",100);
+            Aldanex.Audio.Instance.Manager.playSound("menuSelect",100);
         }
 
         public override void update(GameTime gameTime)
@@ -129,7 +129,7 @@ namespace Match3
                         LevelInfo l = Game1.instance.gameLevels[yOffset * 2 + selY * 2 + selX];
                         if (l.unlocked)
                         {
-                            Audio.Instance.Manager.playSound("menuClick", 100);
+                            Aldanex.Audio.Instance.Manager.playSound("menuClick", 100);
                             GameScreen gs = mainGame.getScreen("m3game");
                             // The game screen is loaded here if needed so the level can be set
                             // before the change of screen.
@@ -144,13 +144,13 @@ namespace Match3
                     if (input.playerInputs[Aldanex.Input.LogicalGamerIndex.One].buttonHit(Buttons.DPadRight) && selX == 0)
                     {
                         ++selX;
-                        Audio.Instance.Manager.playSound("menuSelect",100);
+                        Aldanex.Audio.Instance.Manager.playSound("menuSelect",100);
                     }
 
                     if (input.playerInputs[Aldanex.Input.LogicalGamerIndex.One].buttonHit(Buttons.DPadLeft) && selX == 1)
                     {
                         --selX;
-                        Audio.Instance.Manager.playSound("menuSelect",100);
+                        Aldanex.Audio.Instance.Manager.playSound("menuSelect",100);
                     }
 
                     // Up first moves the cursor to the top row; only when it is already there does
@@ -162,7 +162,7 @@ namespace Match3
                         if (selY == 1)
                         {
                             selY = 0;
-                            Audio.Instance.Manager.playSound("menuSelect",100);
+                            Aldanex.Audio.Instance.Manager.playSound("menuSelect",100);
                         }
                         else if (yOffset > 0)
                             slideGrid(-1);
@@ -175,7 +175,7 @@ namespace Match3
                         if (selY == 0)
                         {
                             selY = 1;
-                            Audio.Instance.Manager.playSound("menuSelect",100);
+                            Aldanex.Audio.Instance.Manager.playSound("menuSelect",100);
                         }
 
                         else if (yOffset < Game1.instance.gameLevels.levelCount / 2 - 2)
@@ -219,12 +219,11 @@ namespace Match3
             // Scissor state is saved so it can be put back after clipping the thumbnails to the
             // grid window.
             Rectangle oldR = mainGame.GraphicsDevice.ScissorRectangle;
-            bool oldE = mainGame.GraphicsDevice.RenderState.ScissorTestEnable;
 
             mainGame.GraphicsDevice.ScissorRectangle = new Rectangle(200, 130, 900, 460);
-            mainGame.GraphicsDevice.RenderState.ScissorTestEnable = true;
+            RasterizerState scissor = new RasterizerState { ScissorTestEnable = true };
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, null, null, null, scissor);
 
             for (int col = 0; col < 2; ++col)
                 for (int row = 0; row < Game1.instance.gameLevels.levelCount / 2; ++row)
@@ -258,7 +257,6 @@ namespace Match3
             spriteBatch.End();
 
             mainGame.GraphicsDevice.ScissorRectangle = oldR;
-            mainGame.GraphicsDevice.RenderState.ScissorTestEnable = oldE;
             // A new batch is started after the scissor is restored so the titles are drawn outside
             // the clipped area.
             spriteBatch.Begin();

@@ -69,8 +69,8 @@ namespace Match3
             tMenu.onShow();
             yesNo = null;
 
-            ((sliderMenuItem)tMenu.getItem("Music")).setPos(Audio.Instance.Manager.musicVolume / 10);
-            ((sliderMenuItem)tMenu.getItem("Sound")).setPos(Audio.Instance.Manager.soundVolume / 10);
+            ((sliderMenuItem)tMenu.getItem("Music")).setPos(Aldanex.Audio.Instance.Manager.musicVolume / 10);
+            ((sliderMenuItem)tMenu.getItem("Sound")).setPos(Aldanex.Audio.Instance.Manager.soundVolume / 10);
 
         }
 
@@ -124,12 +124,12 @@ namespace Match3
             }
             if (input.buttonHit(Buttons.Start))
             {
-                Audio.Instance.Manager.playSound("menuClick",100);
+                Aldanex.Audio.Instance.Manager.playSound("menuClick",100);
                 callingScreen.popDialog();
             }
             // Volumes are applied on every frame so that changes are heard while the slider moves.
-            Audio.Instance.Manager.soundVolume = ((sliderMenuItem)tMenu.getItem("Sound")).sliderPos*10;
-            Audio.Instance.Manager.musicVolume = ((sliderMenuItem)tMenu.getItem("Music")).sliderPos*10;
+            Aldanex.Audio.Instance.Manager.soundVolume = ((sliderMenuItem)tMenu.getItem("Sound")).sliderPos*10;
+            Aldanex.Audio.Instance.Manager.musicVolume = ((sliderMenuItem)tMenu.getItem("Music")).sliderPos*10;
             // The game under the dialog is kept paused while the dialog is open.
             callingScreen.mainGame.paused = true;
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Aldanex.Interface.Colour;
 using Microsoft.Xna.Framework;
 using Aldanex.Interface.Transitions;
 using Aldanex;

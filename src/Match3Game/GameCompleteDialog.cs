@@ -5,10 +5,8 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using Aldanex.Gamestate;
 using Aldanex.GUI;
-using Aldanex.Utility;
 using Aldanex.Audio;
 
 namespace Match3Game

@@ -1,5 +1,4 @@
 using Aldanex.Gamestate;
-using Aldanex.Interface.Colour;
 using Microsoft.Xna.Framework;
 using Aldanex.Interface.Transitions;
 using Aldanex;

@@ -1,6 +1,5 @@
 using EasyStorage;
 using Aldanex.Gamestate;
-using Aldanex.Utility;
 using Aldanex.GUI;
 using Microsoft.Xna.Framework;
 using Aldanex.Audio;

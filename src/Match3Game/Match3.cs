@@ -1,9 +1,7 @@
 using Aldanex.Gamestate;
 using Microsoft.Xna.Framework;
-using Aldanex.Interface.Colour;
 using Aldanex.Interface.Transitions;
 using Microsoft.Xna.Framework.Input;
-using Aldanex.Utility;
 using Aldanex.Audio;
 using Aldanex.GUI;
 using Microsoft.Xna.Framework.Graphics;

@@ -1,6 +1,5 @@
 using Aldanex.Gamestate;
 using Microsoft.Xna.Framework;
-using Aldanex.Interface.Colour;
 using Aldanex.Interface.Transitions;
 using Aldanex;
 using Microsoft.Xna.Framework.Graphics;

@@ -93,7 +93,7 @@ namespace Aldanex.Components
             oFinalMusicVol = -1.0f;
 
             MediaPlayer.IsRepeating = false;
-            MediaPlayer.MediaStateChanged += new EventHandler(MediaPlayer_MediaStateChanged);
+            MediaPlayer.MediaStateChanged += new EventHandler<EventArgs>(MediaPlayer_MediaStateChanged);
         }
 
 

@@ -77,7 +77,7 @@ namespace Aldanex.GUI
             }
 
             // The target is twice the panel size on each axis, so 100 by 50 renders at 200 by 100.
-            renderTarget = new RenderTarget2D(device, (int)_size.X * 2, (int)_size.Y * 2, 1, SurfaceFormat.Rgba32);
+            renderTarget = new RenderTarget2D(device, (int)_size.X * 2, (int)_size.Y * 2, false, SurfaceFormat.Color, DepthFormat.Depth24);
         }
 
         private void calculatePerspective()
@@ -241,17 +241,17 @@ namespace Aldanex.GUI
             if (renderTarget == null)
                 return;
 
-            device.SetRenderTarget(0,renderTarget);
-            device.Clear(ClearOptions.Target, Color.TransparentBlack, 1.0f, 0);
+            device.SetRenderTarget(renderTarget);
+            device.Clear(ClearOptions.Target, Color.Transparent, 1.0f, 0);
 
             // The expression is always taken from the idle animation, even while the win animation
             // is playing.
             avatarRenderer.Draw(finalBoneTransforms, idleAnimation.Expression);
             
             // unset the render target
-            device.SetRenderTarget(0,null);
+            device.SetRenderTarget(null);
             // The texture is read only after the target has been unset.
-            renderOutput = renderTarget.GetTexture();
+            renderOutput = renderTarget;
         }
     }
 }

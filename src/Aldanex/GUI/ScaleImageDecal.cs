@@ -79,7 +79,7 @@ namespace Aldanex.GUI
                 // The origin is the texture center, with integer halves, so the image scales
                 // around position.
                 spriteBatch.Draw(this.theFont, this.position + offset, null,
-                     new Color(Color.White, (byte)this.alpha), 0, new Vector2(theFont.Width / 2, theFont.Height / 2), scale, SpriteEffects.None, 0);
+                     Color.White * ((byte)this.alpha / 255f), 0, new Vector2(theFont.Width / 2, theFont.Height / 2), scale, SpriteEffects.None, 0);
             }
         }
 

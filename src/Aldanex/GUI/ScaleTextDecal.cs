@@ -82,7 +82,7 @@ namespace Aldanex.GUI
             {
                 // The origin is half the measured text size, so the text grows around position.
                 spriteBatch.DrawString(this.theFont, text, this.position + offset,
-                    new Color(Color.White, (byte)this.alpha), 0, theFont.MeasureString(text) / 2, scale, SpriteEffects.None, 0);
+                    Color.White * ((byte)this.alpha / 255f), 0, theFont.MeasureString(text) / 2, scale, SpriteEffects.None, 0);
             }
         }
 

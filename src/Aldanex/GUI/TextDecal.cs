@@ -70,7 +70,7 @@ namespace Aldanex.GUI
             if (alive && countDown <= 0)
             {
                 // Drawn around the text centre at 0.6 scale.
-                spriteBatch.DrawString(theFont, text, position + offset, new Color(Color.White, (byte)alpha), 0, theFont.MeasureString(text) / 2.0f, 0.6f, SpriteEffects.None, 0);
+                spriteBatch.DrawString(theFont, text, position + offset, Color.White * ((byte)alpha / 255f), 0, theFont.MeasureString(text) / 2.0f, 0.6f, SpriteEffects.None, 0);
             }
         }
 

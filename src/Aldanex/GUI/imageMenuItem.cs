@@ -103,20 +103,18 @@ namespace Aldanex.GUI
         }
 
         /// <summary>
-        /// Paths not already under the content root are prefixed with it, since File.Exists checks
-        /// the filesystem while Load takes the same string. Hover and click textures are optional
-        /// files with the suffixes "MO" and "Clicked" next to the base asset.
+        /// Load takes the asset name as given, while File.Exists checks the filesystem, so the
+        /// checks use the name under the content root with forward slashes, which every platform
+        /// reads. Hover and click textures are optional files with the suffixes "MO" and "Clicked"
+        /// next to the base asset.
         /// </summary>
         public static imageMenuItem create(string fileName, ContentManager content)
         {
             // Load our texture.
-            if (!fileName.StartsWith(content.RootDirectory + Path.DirectorySeparatorChar))
-            {
-                fileName = content.RootDirectory + Path.DirectorySeparatorChar + fileName;
-            }
+            string filePath = Path.Combine(content.RootDirectory, fileName.Replace('\\', '/'));
 
             // A missing base asset throws here, before Load is called.
-            if (!File.Exists(fileName + ".xnb"))
+            if (!File.Exists(filePath + ".xnb"))
             {
                 throw new InvalidOperationException("resource file does not exist");
             }
@@ -125,13 +123,13 @@ namespace Aldanex.GUI
             Texture2D loadTexture = content.Load<Texture2D>(fileName);
 
             Texture2D loadSelectTexture = null;
-            if (File.Exists(fileName + "MO.xnb"))
+            if (File.Exists(filePath + "MO.xnb"))
             {
                 loadSelectTexture = content.Load<Texture2D>(fileName + "MO");
             }
 
             Texture2D loadClickTexture = null;
-            if (File.Exists(fileName + "Clicked.xnb"))
+            if (File.Exists(filePath + "Clicked.xnb"))
             {
                 loadClickTexture = content.Load<Texture2D>(fileName + "Clicked");
             }

@@ -7,8 +7,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
-using Aldanex.Utility;
 using Aldanex.GUI.Modifiers;
 using Aldanex.Gamestate;
 using Aldanex.Audio;

@@ -5,6 +5,7 @@
 // Specific game and subclass of Game for use by external library. (MIG)
 //-----------------------------------------------------------------------------
 #endregion
+using Match3Game;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +15,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Aldanex.Gamestate;
-using Aldanex.Efxs;
 using Aldanex.Interface;
 using Aldanex.Interface.Transitions;
 
@@ -69,34 +69,9 @@ namespace Aldanex.Gamestate
 
         DepthFormat SelectStencilMode()
         {
-            GraphicsAdapter adapter = GraphicsAdapter.DefaultAdapter;
-            SurfaceFormat currentFormat = adapter.CurrentDisplayMode.Format;
-
-            if (adapter.CheckDepthStencilMatch(DeviceType.Hardware,
-               currentFormat, currentFormat, DepthFormat.Depth24Stencil8))
-            {
-                return DepthFormat.Depth24Stencil8;
-            }
-            else if (adapter.CheckDepthStencilMatch(DeviceType.Hardware,
-               currentFormat, currentFormat, DepthFormat.Depth24Stencil8Single))
-            {
-                return DepthFormat.Depth24Stencil8Single;
-            }
-            else if (adapter.CheckDepthStencilMatch(DeviceType.Hardware,
-               currentFormat, currentFormat, DepthFormat.Depth24Stencil4))
-            {
-                return DepthFormat.Depth24Stencil4;
-            }
-            else if (adapter.CheckDepthStencilMatch(DeviceType.Hardware,
-               currentFormat, currentFormat, DepthFormat.Depth15Stencil1))
-            {
-                return DepthFormat.Depth15Stencil1;
-            }
-            else
-            {
-                throw new ApplicationException("Could Not Find Stencil Buffer for " +
-                    "Default Adapter");
-            }
+            // XNA 4.0 has no CheckDepthStencilMatch; its devices all give a 24-bit depth buffer
+            // with an 8-bit stencil.
+            return DepthFormat.Depth24Stencil8;
         }
 
         //Game Class

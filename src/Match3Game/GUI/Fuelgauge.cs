@@ -6,10 +6,7 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
-using Aldanex.Utility;
 using Aldanex.GUI;
-using Microsoft.Xna.Framework.Storage;
 using Aldanex.Gamestate;
 
 
@@ -158,7 +155,7 @@ namespace Match3Game.GUI
 
             spriteBatch.Draw(fuel, this.fuelRect, Color.White);
             // The right cap follows the current fill end, drawn partly transparent.
-            spriteBatch.Draw(rightFuel, new Vector2(this.fuelRect.X + this.fuelRect.Width, this.position.Y), new Color( Color.White, 150));
+            spriteBatch.Draw(rightFuel, new Vector2(this.fuelRect.X + this.fuelRect.Width, this.position.Y), Color.White * (150 / 255f));
 
             }
             spriteBatch.End();

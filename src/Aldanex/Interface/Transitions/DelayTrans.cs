@@ -6,8 +6,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 
 using Aldanex.Gamestate;
 
@@ -107,7 +105,7 @@ namespace Aldanex.Interface.Transitions
                 to.transDraw();
             }
             spriteBatch.Begin();
-            spriteBatch.Draw(fadeImg, screenRect, new Color(Color.Black, opac));
+            spriteBatch.Draw(fadeImg, screenRect, Color.Black * (opac / 255f));
             spriteBatch.End();
         }
         public bool finished()

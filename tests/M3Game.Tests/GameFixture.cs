@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Aldanex.Gamestate;
+using M3Game;
+using Xunit;
+
+/// <summary>The program's Game1 with its Update and Draw callable, one frame at a time.</summary>
+public class TestGame : Game1
+{
+    public void Frame(GameTime time, bool draw)
+    {
+        Update(time);
+        if (draw)
+            Draw(time);
+    }
+}
+
+/// <summary>
+/// One game for all tests (MintGame and its components allow one instance per process), started
+/// as Program.Main starts it and then stepped as SDL's run loop steps it: actions queued for the
+/// main thread (the loading thread's textures) run, then Update and Draw, with a fixed frame time.
+/// Keys are held in the keyboard's own key list. Saves go to a temporary folder.
+/// </summary>
+public class GameFixture : IDisposable
+{
+    public const int FrameMs = 20;
+    public readonly TestGame Game;
+    public readonly string SaveRoot;
+    public readonly List<string> ScreensSeen = new List<string>();
+    readonly List<Keys> keys = new List<Keys>();
+    readonly MethodInfo runQueuedActions;
+    TimeSpan total;
+    int frame;
+
+    public GameFixture()
+    {
+        SaveRoot = Path.Combine(Path.GetTempPath(), "m3game-tests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", SaveRoot);
+        runQueuedActions = typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading")
+            .GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static);
+        Game = new TestGame();
+        Game.RunOneFrame();
+        // After the platform, which hands the keyboard its own list.
+        typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { keys });
+        Note();
+    }
+
+    public GameScreen Screen
+    {
+        get { return (GameScreen)Get(Game, typeof(MintGame), "currentScreen"); }
+    }
+
+    public string Dialog { get { return Screen.currentDialog(); } }
+
+    public GameDialog TopDialog
+    {
+        get
+        {
+            List<GameDialog> dialogs = (List<GameDialog>)Get(Screen, typeof(GameScreen), "activeDialogs");
+            return dialogs.Count == 0 ? null : dialogs[dialogs.Count - 1];
+        }
+    }
+
+    public static object Get(object target, Type type, string field)
+    {
+        return type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(target);
+    }
+
+    public static object Get(object target, string field)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
+            if (f != null)
+                return f.GetValue(target);
+        }
+        throw new MissingFieldException(target.GetType().Name, field);
+    }
+
+    void Note()
+    {
+        GameScreen screen = Screen;
+        string name = screen == null ? "" : screen.GetType().Name;
+        if (ScreensSeen.Count == 0 || ScreensSeen[ScreensSeen.Count - 1] != name)
+            ScreensSeen.Add(name);
+    }
+
+    public void Step(int frames = 1)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            // A real frame takes time: the loading thread gets it to queue its next texture.
+            System.Threading.Thread.Sleep(1);
+            runQueuedActions.Invoke(null, null);
+            total += TimeSpan.FromMilliseconds(FrameMs);
+            Game.Frame(new GameTime(total, TimeSpan.FromMilliseconds(FrameMs)), frame++ % 4 == 0);
+            Note();
+        }
+    }
+
+    /// <summary>Steps until the condition holds; fails after the given number of game seconds.</summary>
+    public void StepUntil(Func<bool> done, double seconds = 30)
+    {
+        for (int i = 0; i < seconds * 1000 / FrameMs; i++)
+        {
+            if (done())
+                return;
+            Step();
+        }
+        Assert.True(done(), "timed out; screens seen: " + string.Join(", ", ScreensSeen) + "; dialog: " + Dialog);
+    }
+
+    public void Press(Keys key, int holdFrames = 1)
+    {
+        keys.Add(key);
+        Step(holdFrames);
+        keys.Remove(key);
+        Step();
+    }
+
+    public void Hold(Keys key) { keys.Add(key); }
+    public void Release(Keys key) { keys.Remove(key); }
+
+    public void Dispose()
+    {
+        try { Directory.Delete(SaveRoot, true); } catch (IOException) { }
+    }
+}
+
+[CollectionDefinition("game")]
+public class GameCollection : ICollectionFixture<GameFixture>
+{
+}
