@@ -49,6 +49,12 @@ public class GameFixture : IDisposable
         Note();
     }
 
+    /// <summary>Where the save device keeps a file of player one's container.</summary>
+    public string SaveFile(string name)
+    {
+        return Path.Combine(SaveRoot, "holidaybonusdata", "One", name);
+    }
+
     public GameScreen Screen
     {
         get { return (GameScreen)Get(Game, typeof(MintGame), "currentScreen"); }
@@ -120,6 +126,73 @@ public class GameFixture : IDisposable
         Step(holdFrames);
         keys.Remove(key);
         Step();
+    }
+
+    bool started;
+
+    /// <summary>
+    /// The first call plays the start through to the title (Space on the start screen); later
+    /// calls change to the title as the game's screens do. Returns once the title's load is done.
+    /// </summary>
+    public void ToTitle()
+    {
+        if (!started)
+        {
+            StepUntil(() => Screen is M3Game.StartScreen, 60);
+            Press(Keys.Space);
+            started = true;
+        }
+        else
+        {
+            Game.changeScreen("titlescreen", null);
+        }
+        StepUntil(() => Screen is TitleScreen && TopDialog == null);
+    }
+
+    /// <summary>On the title, moves the menu's selection to the item with Left or Right and presses A.</summary>
+    public void TitlePick(string item)
+    {
+        string[] items = { "Help", "Options", "Start", "Credits", "Exit" };
+        StepUntil(() => Screen is TitleScreen && TopDialog == null);
+        object menu = Get(Screen, "tMenu");
+        int selected = (int)Get(menu, "selectedIndex");
+        int wanted = Array.IndexOf(items, item);
+        for (; selected < wanted; selected++) Press(Keys.Right);
+        for (; selected > wanted; selected--) Press(Keys.Left);
+        Press(Keys.A);
+    }
+
+    /// <summary>From the title: Start, then A on the map with the cursor on the given level.</summary>
+    public Level ToLevel(int index)
+    {
+        ToTitle();
+        Game.gameLevels[index].unlocked = true;
+        Game.gameLevels.currentLevelIndex = index;
+        TitlePick("Start");
+        StepUntil(() => Screen is hbMapScreen);
+        Step(30);
+        Press(Keys.A);
+        StepUntil(() => Screen is Match3Game.Match3);
+        return (Level)Get(Game.getDialog("ingame"), "gameLevel");
+    }
+
+    /// <summary>ToLevel, then waits for play to begin and closes the level's tip, if it has one.</summary>
+    public Level Play(int index)
+    {
+        Level level = ToLevel(index);
+        GameDialog inGame = Game.getDialog("ingame");
+        StepUntil(() => Get(inGame, "screenSate").ToString() == "playing");
+        Step();
+        if (TopDialog is baseHintDialog)
+            Press(Keys.A);
+        Assert.Same(inGame, TopDialog);
+        return level;
+    }
+
+    /// <summary>A dialog's text as one line: dialogs wrap their text when drawn.</summary>
+    public static string Words(string text)
+    {
+        return System.Text.RegularExpressions.Regex.Replace(text, @"\s+", " ").Trim();
     }
 
     public void Hold(Keys key) { keys.Add(key); }
