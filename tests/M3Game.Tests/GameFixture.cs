@@ -8,31 +8,23 @@ using Aldanex.Gamestate;
 using M3Game;
 using Xunit;
 
-/// <summary>The program's Game1 with its Update and Draw callable, one frame at a time.</summary>
-public class TestGame : Game1
-{
-    public void Frame(GameTime time, bool draw)
-    {
-        Update(time);
-        if (draw)
-            Draw(time);
-    }
-}
-
 /// <summary>
 /// One game for all tests (MintGame and its components allow one instance per process), started
 /// as Program.Main starts it and then stepped as SDL's run loop steps it: actions queued for the
-/// main thread (the loading thread's textures) run, then Update and Draw, with a fixed frame time.
+/// main thread (the loading thread's textures) run, then Game's own update (the framework's
+/// dispatcher, then Update) and draw, with a fixed frame time.
 /// Keys are held in the keyboard's own key list. Saves go to a temporary folder.
 /// </summary>
 public class GameFixture : IDisposable
 {
     public const int FrameMs = 20;
-    public readonly TestGame Game;
+    public readonly Game1 Game;
     public readonly string SaveRoot;
     public readonly List<string> ScreensSeen = new List<string>();
     readonly List<Keys> keys = new List<Keys>();
     readonly MethodInfo runQueuedActions;
+    readonly MethodInfo doUpdate = typeof(Game).GetMethod("DoUpdate", BindingFlags.NonPublic | BindingFlags.Instance);
+    readonly MethodInfo doDraw = typeof(Game).GetMethod("DoDraw", BindingFlags.NonPublic | BindingFlags.Instance);
     TimeSpan total;
     int frame;
 
@@ -42,7 +34,7 @@ public class GameFixture : IDisposable
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", SaveRoot);
         runQueuedActions = typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading")
             .GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static);
-        Game = new TestGame();
+        Game = new Game1();
         Game.RunOneFrame();
         // After the platform, which hands the keyboard its own list.
         typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { keys });
@@ -103,7 +95,10 @@ public class GameFixture : IDisposable
             System.Threading.Thread.Sleep(1);
             runQueuedActions.Invoke(null, null);
             total += TimeSpan.FromMilliseconds(FrameMs);
-            Game.Frame(new GameTime(total, TimeSpan.FromMilliseconds(FrameMs)), frame++ % 4 == 0);
+            GameTime time = new GameTime(total, TimeSpan.FromMilliseconds(FrameMs));
+            doUpdate.Invoke(Game, new object[] { time });
+            if (frame++ % 4 == 0)
+                doDraw.Invoke(Game, new object[] { time });
             Note();
         }
     }
@@ -179,7 +174,14 @@ public class GameFixture : IDisposable
     /// <summary>ToLevel, then waits for play to begin and closes the level's tip, if it has one.</summary>
     public Level Play(int index)
     {
-        Level level = ToLevel(index);
+        ToLevel(index);
+        return BeginPlay();
+    }
+
+    /// <summary>In a level: waits for play to begin and closes the level's tip, if it has one.</summary>
+    public Level BeginPlay()
+    {
+        Level level = (Level)Get(Game.getDialog("ingame"), "gameLevel");
         GameDialog inGame = Game.getDialog("ingame");
         StepUntil(() => Get(inGame, "screenSate").ToString() == "playing");
         Step();
@@ -193,6 +195,12 @@ public class GameFixture : IDisposable
     public static string Words(string text)
     {
         return System.Text.RegularExpressions.Regex.Replace(text, @"\s+", " ").Trim();
+    }
+
+    /// <summary>An item of the pause dialog's menu.</summary>
+    public Aldanex.GUI.IMenuItem PauseItem(string name)
+    {
+        return ((Aldanex.GUI.Menu)Get(Game.getDialog("pause"), "tMenu")).getItem(name);
     }
 
     public void Hold(Keys key) { keys.Add(key); }
