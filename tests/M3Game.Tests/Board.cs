@@ -31,6 +31,32 @@ public static class Board
         Fill(level, (x, y) => (x + 3 * y) % 7);
     }
 
+    /// <summary>
+    /// On a still board, a run one swap away: (4,5), (5,5) and (7,5) hold the first gem and (6,5)
+    /// another, so (7,5) moved left, or (6,5) moved right, makes a run of three on row 5.
+    /// </summary>
+    public static void RowRunOneSwapAway(Level level)
+    {
+        FillStill(level);
+        Put(level, 4, 5, "first");
+        Put(level, 5, 5, "first");
+        Put(level, 6, 5, "second");
+        Put(level, 7, 5, "first");
+    }
+
+    /// <summary>
+    /// On a still board, a run one swap away: (5,6), (5,7) and (4,5) hold the first gem and (5,5)
+    /// another, so (4,5) moved right makes a run of three on column 5.
+    /// </summary>
+    public static void ColumnRunOneSwapAway(Level level)
+    {
+        FillStill(level);
+        Put(level, 5, 6, "first");
+        Put(level, 5, 7, "first");
+        Put(level, 4, 5, "first");
+        Put(level, 5, 5, "second");
+    }
+
     public static Match3Piece Put(Level level, int x, int y, string name)
     {
         Match3Piece piece = level.blockGen.generatePiece(name) ?? level.powerGen.generatePiece(name);

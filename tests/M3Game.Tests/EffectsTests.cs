@@ -31,11 +31,8 @@ public class EffectsTests
     public void MatchesMagicIceAndArmourFireTheirEffectsWhichDieAfterTheirLifetime()
     {
         Level l = f.Play(0);
-        Board.FillStill(l);
-        Board.Put(l, 5, 6, "first");
-        Board.Put(l, 5, 7, "first").magicPiece = true;
-        Board.Put(l, 4, 5, "first");
-        Board.Put(l, 5, 5, "second");
+        Board.ColumnRunOneSwapAway(l);
+        Board.At(l, 5, 7).magicPiece = true;
         l.levelData[5, 5].painted = true;
         l.levelData[5, 6].doublePaint = true;
         l.levelData[5, 7].frozen = true;

@@ -35,11 +35,7 @@ public class LevelTests
         Assert.Equal("pudding", Board.At(l, 2, 1).data.name);
         Assert.Equal("star", Board.At(l, 10, 1).data.name);
 
-        Board.FillStill(l);
-        Board.Put(l, 4, 5, "first");
-        Board.Put(l, 5, 5, "first");
-        Board.Put(l, 6, 5, "second");
-        Board.Put(l, 7, 5, "first");
+        Board.RowRunOneSwapAway(l);
         Match3Piece above = Board.At(l, 5, 4);
         f.Step();
         Board.Swap(f, l, 7, 5, Keys.Left);
@@ -107,11 +103,7 @@ public class LevelTests
     public void MatchesClearPaintCrackArmourAndThawIceAndIceHoldsItsPiece()
     {
         Level l = f.Play(0);
-        Board.FillStill(l);
-        Board.Put(l, 5, 6, "first");
-        Board.Put(l, 5, 7, "first");
-        Board.Put(l, 4, 5, "first");
-        Board.Put(l, 5, 5, "second");
+        Board.ColumnRunOneSwapAway(l);
         l.levelData[5, 5].painted = true;
         l.levelData[5, 6].doublePaint = true;
         l.levelData[5, 7].frozen = true;
@@ -137,11 +129,7 @@ public class LevelTests
     public void AHintShowsAfterTenIdleSecondsOrAtOnceOnY()
     {
         Level l = f.Play(0);
-        Board.FillStill(l);
-        Board.Put(l, 4, 5, "first");
-        Board.Put(l, 5, 5, "first");
-        Board.Put(l, 6, 5, "second");
-        Board.Put(l, 7, 5, "first");
+        Board.RowRunOneSwapAway(l);
         hint theHint = (hint)GameFixture.Get(l, "theHint");
         f.Step();
         Assert.Equal(direction.none, theHint.cDir);

@@ -42,11 +42,8 @@ public class PowerUpTests
     public void MagicPiecesFillTheBonusGaugeUntilItIsReady()
     {
         Level l = f.Play(0);
-        Board.FillStill(l);
-        Board.Put(l, 4, 5, "first");
-        Board.Put(l, 5, 5, "first").magicPiece = true;
-        Board.Put(l, 6, 5, "second");
-        Board.Put(l, 7, 5, "first");
+        Board.RowRunOneSwapAway(l);
+        Board.At(l, 5, 5).magicPiece = true;
         f.Step();
         Assert.Equal(0, Gauge(l));
         Board.Swap(f, l, 7, 5, Keys.Left);
