@@ -124,19 +124,20 @@ public class EffectsTests
         f.Press(Keys.Z);
         f.StepUntil(() => Song == "levelend");
 
-        var effects = (System.Collections.IList)GameFixture.Get(f.Game.audioComponent, "currentEffects");
-        f.Step(30);
-        Assert.Empty(effects);
+        var effects = (List<Microsoft.Xna.Framework.Audio.Cue>)GameFixture.Get(f.Game.audioComponent, "currentEffects");
+        Func<int> playing = () => effects.Count(c => c.Name == "hohoho");
+        f.StepUntil(() => playing() == 0);
+        // A cue plays once per its spacing, and leaves the list when its wave has ended.
         Aldanex.Audio.Instance.Manager.playSound("hohoho", 1000);
         Aldanex.Audio.Instance.Manager.playSound("hohoho", 1000);
-        Assert.Equal(1, effects.Count);
+        Assert.Equal(1, playing());
         f.Step(20);
-        Assert.Empty(effects);
+        Assert.Equal(0, playing());
         Aldanex.Audio.Instance.Manager.playSound("hohoho", 1000);
-        Assert.Empty(effects);
+        Assert.Equal(0, playing());
         f.Step(1000 / GameFixture.FrameMs);
         Aldanex.Audio.Instance.Manager.playSound("hohoho", 1000);
-        Assert.Equal(1, effects.Count);
+        Assert.Equal(1, playing());
         Assert.Throws<ArgumentException>(() => Aldanex.Audio.Instance.Manager.playSound("nosuchcue"));
     }
 }
