@@ -49,7 +49,7 @@ public class GameFixture : IDisposable
 
     public GameScreen Screen
     {
-        get { return (GameScreen)Get(Game, typeof(MintGame), "currentScreen"); }
+        get { return (GameScreen)Get(Game, "currentScreen"); }
     }
 
     public string Dialog { get { return Screen.currentDialog(); } }
@@ -58,14 +58,9 @@ public class GameFixture : IDisposable
     {
         get
         {
-            List<GameDialog> dialogs = (List<GameDialog>)Get(Screen, typeof(GameScreen), "activeDialogs");
+            List<GameDialog> dialogs = (List<GameDialog>)Get(Screen, "activeDialogs");
             return dialogs.Count == 0 ? null : dialogs[dialogs.Count - 1];
         }
-    }
-
-    public static object Get(object target, Type type, string field)
-    {
-        return type.GetField(field, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(target);
     }
 
     public static object Get(object target, string field)
@@ -115,10 +110,10 @@ public class GameFixture : IDisposable
         Assert.True(done(), "timed out; screens seen: " + string.Join(", ", ScreensSeen) + "; dialog: " + Dialog);
     }
 
-    public void Press(Keys key, int holdFrames = 1)
+    public void Press(Keys key)
     {
         keys.Add(key);
-        Step(holdFrames);
+        Step();
         keys.Remove(key);
         Step();
     }
@@ -158,7 +153,7 @@ public class GameFixture : IDisposable
     }
 
     /// <summary>From the title: Start, then A on the map with the cursor on the given level.</summary>
-    public Level ToLevel(int index)
+    public void ToLevel(int index)
     {
         ToTitle();
         Game.gameLevels[index].unlocked = true;
@@ -168,7 +163,6 @@ public class GameFixture : IDisposable
         Step(30);
         Press(Keys.A);
         StepUntil(() => Screen is Match3Game.Match3);
-        return (Level)Get(Game.getDialog("ingame"), "gameLevel");
     }
 
     /// <summary>ToLevel, then waits for play to begin and closes the level's tip, if it has one.</summary>
@@ -181,8 +175,8 @@ public class GameFixture : IDisposable
     /// <summary>In a level: waits for play to begin and closes the level's tip, if it has one.</summary>
     public Level BeginPlay()
     {
-        Level level = (Level)Get(Game.getDialog("ingame"), "gameLevel");
         GameDialog inGame = Game.getDialog("ingame");
+        Level level = (Level)Get(inGame, "gameLevel");
         StepUntil(() => Get(inGame, "screenSate").ToString() == "playing");
         Step();
         if (TopDialog is baseHintDialog)

@@ -15,7 +15,7 @@ public class TrialTests
 
     bool ExitRequested
     {
-        get { return (bool)GameFixture.Get(f.Game, typeof(Game), "_shouldExit"); }
+        get { return (bool)GameFixture.Get(f.Game, "_shouldExit"); }
         set { typeof(Game).GetField("_shouldExit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(f.Game, value); }
     }
 
