@@ -199,7 +199,8 @@ public class BlockInfo
 
     /// <summary>
     /// Assumes a SpriteBatch is already active. It ends that batch to draw an additive glow and
-    /// leaves a new default Begin open, so earlier batch settings are lost.
+    /// leaves a new default Begin open, so earlier batch settings are lost, except for the
+    /// depth-stencil state, which both new batches keep.
     /// </summary>
     public virtual void drawBorder(SpriteBatch spriteBatch, int cGridX, int cGridY, int xOffset, int yOffset, int border, Level game,
                         bool highlighted)
@@ -222,12 +223,13 @@ public class BlockInfo
                                     cGridY * 50 + game.LevelOffsetY + yOffset + nBorder,
                                     50 - (nBorder * 2), 50 - (nBorder * 2)), null, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
         spriteBatch.End();
-        spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
+        DepthStencilState stencil = spriteBatch.GraphicsDevice.DepthStencilState;
+        spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive, null, stencil, null);
         spriteBatch.Draw(borderImage, new Rectangle(cGridX * 50 + game.LevelOffsetX + xOffset + nBorder,
                             cGridY * 50 + game.LevelOffsetY + yOffset + nBorder,
                             50 - (nBorder * 2), 50 - (nBorder * 2)), null, Color.White * ((byte)(boardModifier.scaleInt(250)) / 255f), 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
         
         spriteBatch.End();
-        spriteBatch.Begin();
+        spriteBatch.Begin(SpriteSortMode.Deferred, null, null, stencil, null);
     }
 }

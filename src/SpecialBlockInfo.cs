@@ -60,13 +60,14 @@ public class SpecialBlockInfo : BlockInfo
         spriteBatch.Draw(specialBorder, new Rectangle(cGridX * 50 + game.LevelOffsetX + xOffset,
             cGridY * 50 + game.LevelOffsetY + yOffset, 50, 50), null, Color.White, 0.0f, new Vector2(0,0), SpriteEffects.None, 0.2f);
         // This swaps the batch the same way the base border does, so callers must expect a plain
-        // Begin to be active afterwards.
+        // Begin, with their depth-stencil state, to be active afterwards.
         spriteBatch.End();
-        spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
+        DepthStencilState stencil = spriteBatch.GraphicsDevice.DepthStencilState;
+        spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive, null, stencil, null);
         spriteBatch.Draw(specialBorder, new Rectangle(cGridX * 50 + game.LevelOffsetX + xOffset,
             cGridY * 50 + game.LevelOffsetY + yOffset, 50, 50), null, Color.White * ((byte)(boardModifier.scaleInt(250)) / 255f), 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
         spriteBatch.End();
-        spriteBatch.Begin();
+        spriteBatch.Begin(SpriteSortMode.Deferred, null, null, stencil, null);
     }
 
     public override void update(GameTime gameTime, Level gameLevel, Match3Piece piece)

@@ -25,6 +25,7 @@ public class GameFixture : IDisposable
     readonly MethodInfo runQueuedActions;
     readonly MethodInfo doUpdate = typeof(Game).GetMethod("DoUpdate", BindingFlags.NonPublic | BindingFlags.Instance);
     readonly MethodInfo doDraw = typeof(Game).GetMethod("DoDraw", BindingFlags.NonPublic | BindingFlags.Instance);
+    readonly MethodInfo draw = typeof(Game1).GetMethod("Draw", BindingFlags.NonPublic | BindingFlags.Instance);
     TimeSpan total;
     int frame;
 
@@ -96,6 +97,15 @@ public class GameFixture : IDisposable
                 doDraw.Invoke(Game, new object[] { time });
             Note();
         }
+    }
+
+    /// <summary>Draws a frame as the game does, without presenting it, and reads back the given area.</summary>
+    public Color[] DrawFrame(Rectangle area)
+    {
+        draw.Invoke(Game, new object[] { new GameTime(total, TimeSpan.FromMilliseconds(FrameMs)) });
+        Color[] pixels = new Color[area.Width * area.Height];
+        Game.GraphicsDevice.GetBackBufferData(area, pixels, 0, pixels.Length);
+        return pixels;
     }
 
     /// <summary>Steps until the condition holds; fails after the given number of game seconds.</summary>

@@ -99,6 +99,26 @@ public class LevelTests
         Assert.Equal(0, l.matches);
     }
 
+    /// <summary>A highlighted piece's glow swaps the batch; pieces drawn after it stay out of masked cells.</summary>
+    [Fact]
+    public void PiecesInMaskedCellsStayHiddenAfterAHighlightedPiece()
+    {
+        Level l = f.Play(0);
+        Board.CursorTo(f, l, 9, 9);
+        f.Press(Keys.A);
+        Match3Piece selected = Board.At(l, 9, 9);
+        Assert.True(selected.highlighted);
+        List<Match3Piece> pieces = (List<Match3Piece>)GameFixture.Get(l, "gamePieces");
+        int index = pieces.FindIndex(pieces.IndexOf(selected) + 1, m => l.isMasked(m.gridX, m.gridY));
+        Match3Piece masked = pieces[index];
+        Rectangle cell = new Rectangle(masked.gridX * 50 + l.LevelOffsetX, masked.gridY * 50 + l.LevelOffsetY, 50, 50);
+        Color[] drawn = f.DrawFrame(cell);
+        pieces.RemoveAt(index);
+        Color[] without = f.DrawFrame(cell);
+        pieces.Insert(index, masked);
+        Assert.Equal(without, drawn);
+    }
+
     [Fact]
     public void MatchesClearPaintCrackArmourAndThawIceAndIceHoldsItsPiece()
     {
