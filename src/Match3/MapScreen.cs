@@ -212,6 +212,9 @@ namespace Match3
             }
         }
 
+        // Handed to SpriteBatch.Begin to clip the thumbnails.
+        static readonly RasterizerState scissor = new RasterizerState { ScissorTestEnable = true };
+
         public override void draw()
         {
             base.draw();
@@ -221,7 +224,6 @@ namespace Match3
             Rectangle oldR = mainGame.GraphicsDevice.ScissorRectangle;
 
             mainGame.GraphicsDevice.ScissorRectangle = new Rectangle(200, 130, 900, 460);
-            RasterizerState scissor = new RasterizerState { ScissorTestEnable = true };
 
             spriteBatch.Begin(SpriteSortMode.Deferred, null, null, null, scissor);
 
