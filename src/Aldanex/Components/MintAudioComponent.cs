@@ -158,6 +158,9 @@ namespace Aldanex.Components
 
                     if (currentMusicFadeVol == 0.0f)
                     {
+                        // The list is dropped first, so the stop does not start its next song.
+                        songList = null;
+                        currentSong = null;
                         MediaPlayer.Stop();
                         currentFade = FadeStyle.none;
                     }
@@ -295,6 +298,9 @@ namespace Aldanex.Components
         }
         public void stopMusic()
         {
+            // The list is dropped first, so the stop does not start its next song.
+            songList = null;
+            currentSong = null;
             MediaPlayer.Stop();
         }
 
@@ -323,6 +329,7 @@ namespace Aldanex.Components
             // A null or empty list stops the music with no fade.
             if ((songList == null) || (songList.Length == 0))
             {
+                currentSong = null;
                 MediaPlayer.Stop();
                 return;
             }
@@ -413,11 +420,11 @@ namespace Aldanex.Components
         {
             if (!cueDelays.ContainsKey(sound))
             {
-                cueDelays[sound] = 0;
+                cueDelays[sound] = -1;
             }
 
             // With delay 0 the same sound still cannot play twice within one update, because
-            // cueTime has not advanced.
+            // cueTime has not advanced. A new name starts at -1, so it plays even at cueTime 0.
             if (cueDelays[sound] >= cueTime)
             {
                 return;
