@@ -180,8 +180,8 @@ namespace Aldanex.Components
                 }
                 else
                 {
-                    //decrease
-                    for (int i = 0; i < pools[effect].poolSize - poolSize; i++)
+                    //decrease; instances in use are not in the list, so it may run out first
+                    for (int i = 0; i < pools[effect].poolSize - poolSize && pools[effect].instances.Count > 0; i++)
                     {
                         pools[effect].instances.Remove(pools[effect].instances[0]);
                     }
@@ -215,17 +215,20 @@ namespace Aldanex.Components
         }
 
         /// <summary>
-        /// Adds to the named group, creating the group on first use. The check and the insert
-        /// happen outside any lock, so groups should be created from the game thread only.
+        /// Adds to the named group, creating the group on first use. Groups are created under the
+        /// lock of the group table, which the worker thread holds while it looks groups up.
         /// </summary>
         public void fireEffect(string effect, Vector2 _position, int life, string group)
         {
             particleEffectInstance nInst = createEffect(effect, _position, life);
 
             //lock this group
-            if (!instances.ContainsKey(group))
+            lock (instances)
             {
-                instances[group] = new List<particleEffectInstance>();
+                if (!instances.ContainsKey(group))
+                {
+                    instances[group] = new List<particleEffectInstance>();
+                }
             }
 
             lock (instances[group])
@@ -242,9 +245,12 @@ namespace Aldanex.Components
             }
 
             //lock this group
-            if (!instances.ContainsKey(group))
+            lock (instances)
             {
-                instances[group] = new List<particleEffectInstance>();
+                if (!instances.ContainsKey(group))
+                {
+                    instances[group] = new List<particleEffectInstance>();
+                }
             }
 
             lock (instances[group])
@@ -269,13 +275,18 @@ namespace Aldanex.Components
             if (pools.ContainsKey(effect) && pools[effect].instances.Count > 0)
             {
                 //pools with more than 0 instances, take one from the pool
-                nInst = pools[effect].instances[0];
                 // An instance taken from the pool is removed from it, so one instance is never
-                // shared by two live effects.
-                pools[effect].instances.RemoveAt(0);
+                // shared by two live effects. The worker thread returns dead instances under the
+                // same lock; only this thread takes them, so the count checked above stands.
+                lock (pools)
+                {
+                    nInst = pools[effect].instances[0];
+                    pools[effect].instances.RemoveAt(0);
+                }
 
                 nInst.lifeLeft = life;
                 nInst.position = _position;
+                nInst.dead = false;
             }
             else
             {
@@ -382,6 +393,7 @@ namespace Aldanex.Components
 
         protected void clearGroup(string group)
         {
+            lock (instances)
             lock (instances[group])
             {
                 instances[group].Clear();
@@ -390,12 +402,12 @@ namespace Aldanex.Components
 
         protected void updateGroup(string group, GameTime gameTime)
         {
+            // The group table is held too, so the game thread cannot add a group during the lookups.
+            lock (instances)
             lock (instances[group])
             {
                 List<particleEffectInstance> cleanups = new List<particleEffectInstance>();
-                // ElapsedGameTime.Milliseconds is only the milliseconds part of the TimeSpan, so a
-                // frame of 1.2 s gives 0.2 s here.
-                float deltaT = gameTime.ElapsedGameTime.Milliseconds / 1000f;
+                float deltaT = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                 foreach (particleEffectInstance thisOne in instances[group])
                 {
@@ -405,7 +417,7 @@ namespace Aldanex.Components
 
                         // Clamped at zero so that an instance with a timed life reaches the
                         // wind-down branch and never falls into the negative, endless branch.
-                        thisOne.lifeLeft -= gameTime.ElapsedGameTime.Milliseconds;
+                        thisOne.lifeLeft -= (int)gameTime.ElapsedGameTime.TotalMilliseconds;
                         if (thisOne.lifeLeft < 0)
                         {
                             thisOne.lifeLeft = 0;
@@ -441,8 +453,8 @@ namespace Aldanex.Components
                     lock (pools)
                     {
                         // Dead instances go back only into a pool that exists and is below its
-                        // cap. Any others are dropped. The dead flag stays set on a pooled
-                        // instance.
+                        // cap. Any others are dropped. The dead flag stays set until createEffect
+                        // takes the instance out again.
                         if (pools.ContainsKey(dead.effectName) && pools[dead.effectName].poolSize > pools[dead.effectName].instances.Count)
                         {
                             pools[dead.effectName].instances.Add(dead);
