@@ -207,6 +207,14 @@ public class GameFixture : IDisposable
         return ((Aldanex.GUI.Menu)Get(Game.getDialog("pause"), "tMenu")).getItem(name);
     }
 
+    /// <summary>The code's own clear of the level being played: X (Z) with the right trigger (3) held.</summary>
+    public void ClearLevel()
+    {
+        Hold(Keys.D3);
+        Press(Keys.Z);
+        Release(Keys.D3);
+    }
+
     public void Hold(Keys key) { keys.Add(key); }
     public void Release(Keys key) { keys.Remove(key); }
 

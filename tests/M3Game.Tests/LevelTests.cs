@@ -197,8 +197,10 @@ public class LevelTests
         Level l = f.Play(0);
         f.Game.gameLevels[1].unlocked = false;
         f.Step(60);
-        // The code's own clear: X with the right trigger held, both on Z.
+        // X alone is not the clear: the right trigger has its own key.
         f.Press(Keys.Z);
+        Assert.NotEqual(0, l.countPainted());
+        f.ClearLevel();
         Assert.Equal(0, l.countPainted());
         f.StepUntil(() => f.Dialog == "levelComplete");
         Assert.Equal(0, LevelCompleteDialog.cLevel);

@@ -41,7 +41,7 @@ public class SaveTests
     {
         f.Play(0);
         f.Game.gameLevels[1].unlocked = false;
-        f.Press(Keys.Z);
+        f.ClearLevel();
         f.StepUntil(() => f.Dialog == "levelComplete");
         f.Press(Keys.A);
         f.StepUntil(() => f.Screen is hbMapScreen);
@@ -102,7 +102,7 @@ public class SaveTests
             Gamer.SignedInGamers.SignOut(PlayerIndex.One);
             File.Delete(f.SaveFile("userData.xml"));
             f.Press(Keys.A);
-            f.Press(Keys.Z);
+            f.ClearLevel();
             f.StepUntil(() => f.Dialog == "levelComplete");
             f.Press(Keys.A);
             f.StepUntil(() => f.Screen is hbMapScreen);

@@ -61,7 +61,7 @@ public class TrialTests
     {
         f.Play(6);
         f.Game.gameLevels[7].unlocked = false;
-        f.Press(Keys.Z);
+        f.ClearLevel();
         f.StepUntil(() => f.Dialog == "nag");
         f.Press(Keys.A);
         Assert.Equal("You need to purchase the game to continue onto the remaining levels", OkText);
@@ -82,7 +82,7 @@ public class TrialTests
             Assert.False(f.PauseItem("purchase").visible);
             f.Press(Keys.A);
             Assert.Equal("ingame", f.Dialog);
-            f.Press(Keys.Z);
+            f.ClearLevel();
             f.StepUntil(() => f.Dialog == "gamecomplete");
             f.Press(Keys.A);
             f.StepUntil(() => f.Screen is TitleScreen);

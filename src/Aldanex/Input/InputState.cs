@@ -156,7 +156,7 @@ namespace Aldanex.Input
                 case Buttons.RightShoulder:
                     return Keys.D4;
                 case Buttons.RightTrigger:
-                    return Keys.Z;
+                    return Keys.D3;
                 case Buttons.Start:
                     return Keys.Space;
                 case Buttons.X:
