@@ -1,5 +1,6 @@
 using System;
 using Aldanex.Gamestate;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 [Collection("game")]
@@ -39,5 +40,25 @@ public class MintGameTests
         game.popDialog();
         Assert.Equal("", game.currentDialog());
         Assert.Null(game.popDialog());
+    }
+
+    class Layer : GameDialog
+    {
+        public int draws;
+        public Layer(bool over) { drawBelow = over; }
+        public override void Draw(SpriteBatch spriteBatch) { draws++; }
+    }
+
+    [Fact]
+    public void DialogsDrawFromTheTopOpaqueOneUp()
+    {
+        f.ToTitle();
+        Layer under = new Layer(true), opaque = new Layer(false), over = new Layer(true);
+        f.Game.pushDialog(under);
+        f.Game.pushDialog(opaque);
+        f.Game.pushDialog(over);
+        f.Screen.drawDialogs();
+        f.Game.clearDialogs();
+        Assert.Equal(new[] { 0, 1, 1 }, new[] { under.draws, opaque.draws, over.draws });
     }
 }

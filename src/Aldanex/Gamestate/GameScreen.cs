@@ -336,11 +336,6 @@ namespace Aldanex.Gamestate
 			for (int i = drawStart; i < activeDialogs.Count; i++)
 			{
 				activeDialogs[i].Draw(spriteBatch);
-
-				if (!activeDialogs[i].drawBelow)
-				{
-					break;
-				}
 			}
 		}
 
