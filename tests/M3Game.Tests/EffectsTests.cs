@@ -85,10 +85,19 @@ public class EffectsTests
         Assert.Equal(0, again.effect.ActiveParticlesCount);
         Particles.addInstance(again, "pooltest");
         Run("pooltest", 1);
+        Assert.Contains(again, Group("pooltest"));
         Particles.Clear("pooltest");
         Run("pooltest", 0);
         Assert.Empty(Group("pooltest"));
         Assert.Throws<InvalidOperationException>(() => Particles.createEffect("nosuch", Vector2.Zero, 1));
+
+        // A pool shrunk while most of it is in use keeps what spares it has.
+        Particles.initPool("icebreak", 3);
+        for (int i = 0; i < 3; i++)
+            Particles.fireEffect("icebreak", Vector2.Zero, 50, "pooltest");
+        Particles.initPool("icebreak", 1);
+        Run("pooltest", 40);
+        Assert.Single(pooled);
     }
 
     string Song { get { return (string)GameFixture.Get(f.Game.audioComponent, "currentSong"); } }
@@ -121,8 +130,16 @@ public class EffectsTests
         Assert.Equal(full, volumes[volumes.Count - 1], 3);
         Assert.Equal(MediaState.Playing, MediaPlayer.State);
         f.BeginPlay();
-        f.Press(Keys.Z);
+        f.ClearLevel();
         f.StepUntil(() => Song == "levelend");
+        // A stop, or a fade out, ends the song list: the music stays stopped until asked again.
+        Aldanex.Audio.Instance.Manager.stopMusic();
+        Assert.Equal(MediaState.Stopped, MediaPlayer.State);
+        Aldanex.Audio.Instance.Manager.playMusic("levelend", 0);
+        Assert.Equal(MediaState.Playing, MediaPlayer.State);
+        Aldanex.Audio.Instance.Manager.stopMusic(100);
+        f.Step(200 / GameFixture.FrameMs);
+        Assert.Equal(MediaState.Stopped, MediaPlayer.State);
 
         var effects = (List<Microsoft.Xna.Framework.Audio.Cue>)GameFixture.Get(f.Game.audioComponent, "currentEffects");
         Func<int> playing = () => effects.Count(c => c.Name == "hohoho");

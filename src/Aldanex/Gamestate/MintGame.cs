@@ -143,11 +143,8 @@ namespace Aldanex.Gamestate
             //Test font
             mainFont = Content.Load<SpriteFont>("Shared/Fonts/MainYellow");
 
-            // safe zone texture for tweaking purposes
-            if (showSafeZone)
-            {
-                safeZone = Content.Load<Texture2D>("Shared/safeSize");
-            }
+            // safe zone texture for tweaking purposes, loaded always since it can be turned on later
+            safeZone = Content.Load<Texture2D>("Shared/safeSize");
 
             // Image used by many shared transitions
             fadeImg = Content.Load<Texture2D>("Shared/fade");

@@ -82,7 +82,7 @@ namespace Aldanex.Interface.Transitions
             opac = (byte)(255 - (float)Math.Max(0, delay) / (float)fadeTime * 200);
             // After the switch, delay rises from below zero. onEnterTrans and onExitTrans run only
             // on that one frame, because secondScreen is already set on later frames.
-            if (delay < 0)
+            if (delay < 0 && !secondScreen)
             {
                 secondScreen = true;
                 to.onEnterTrans();
