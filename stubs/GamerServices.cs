@@ -195,5 +195,9 @@ namespace Microsoft.Xna.Framework.GamerServices
         public void Draw(IList<Matrix> bones, AvatarExpression expression)
         {
         }
+
+        public void Dispose()
+        {
+        }
     }
 }

@@ -56,11 +56,13 @@ namespace Aldanex.GUI
 
             set
             { 
-                // Changing the size rebuilds the aspect ratio and the render target. The
-                // projection is only built in loadContent, so it does not follow.
+                // Changing the size rebuilds the aspect ratio and the render target, and once
+                // loaded, the projection.
                 _size = value;
                 calculatePerspective();
                 generateRenderTarget();
+                if (device != null)
+                    projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver4, aspect, 0.01f, 200.0f);
             }
         }
 
@@ -115,8 +117,8 @@ namespace Aldanex.GUI
             if (avatarDescription != null && Gamer.SignedInGamers[index] != null && !random)
                 return;
 
-            // no need to randomize if not signed in
-            if (avatarDescription != null && Gamer.SignedInGamers[index] == null && random )
+            // no need to randomize if not signed in, or signed in without an avatar
+            if (avatarDescription != null && (Gamer.SignedInGamers[index] == null || Gamer.SignedInGamers[index].Avatar.Description == null) && random )
                 return;
 
             if (Gamer.SignedInGamers[index] != null && Gamer.SignedInGamers[index].Avatar.Description != null)
@@ -130,6 +132,8 @@ namespace Aldanex.GUI
                 avatarDescription = AvatarDescription.CreateRandom();
             }
 
+            if (avatarRenderer != null)
+                avatarRenderer.Dispose();
             avatarRenderer = new AvatarRenderer(avatarDescription);
         }
 

@@ -14,7 +14,7 @@ namespace Aldanex.GUI
     public class Menu
     {
 
-        Dictionary<string, IMenuItem> items;
+        OrderedDictionary<string, IMenuItem> items;
         int selectedIndex;
         bool activated;
         bool startActivated;
@@ -39,7 +39,7 @@ namespace Aldanex.GUI
         /// </summary>
         private void ctorInit(string _selectSound, string _clickSound)
         {
-            items = new Dictionary<string, IMenuItem>();
+            items = new OrderedDictionary<string, IMenuItem>();
             selectedIndex = 0;
             selectSound = _selectSound;
             clickSound = _clickSound;
@@ -88,6 +88,10 @@ namespace Aldanex.GUI
             }
 
             items.Remove(name);
+            if (selectedIndex >= items.Count)
+            {
+                selectedIndex = Math.Max(0, items.Count - 1);
+            }
         }
 
 
@@ -184,8 +188,8 @@ namespace Aldanex.GUI
 
 
         /// <summary>
-        /// Sums all items, hidden ones included, with spacing only between them: three items of
-        /// height 20 and spacing 10 give 80. An empty menu returns -vSpacing.
+        /// Sums the visible items, as they are stacked, with spacing only between them: three items
+        /// of height 20 and spacing 10 give 80. An empty menu returns -vSpacing.
         /// </summary>
         public int height()
         {
@@ -193,7 +197,8 @@ namespace Aldanex.GUI
 
             foreach (var v in items.Values)
             {
-                trueHeight += v.Height + vSpacing;
+                if (v.visible)
+                    trueHeight += v.Height + vSpacing;
             }
 
             return trueHeight - vSpacing;
@@ -251,11 +256,10 @@ namespace Aldanex.GUI
             activated = false;
             startActivated = false;
 
-            // If the selected item was hidden, the selection jumps to the first visible item after
-            // index 0; item 0 itself is never chosen here.
-            if (!items.Values.ElementAt(selectedIndex).visible)
+            // If the selected item was hidden, the selection jumps to the first visible item.
+            if (items.Count > 0 && !items.Values.ElementAt(selectedIndex).visible)
             {
-                selectedIndex = getNext(0, 1);
+                selectedIndex = items.Values.ElementAt(0).visible ? 0 : getNext(0, 1);
             }
             
             MenuAction action = MenuAction.nothing;

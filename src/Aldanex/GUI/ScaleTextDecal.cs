@@ -38,7 +38,7 @@ namespace Aldanex.GUI
             countDown = _countdown;
             position = _position;
             offset = Vector2.Zero;
-            scale = 1.0f;
+            scale = 0.0f;
             finalScale = _finalScale;
             alpha = 255;
             alive = true;

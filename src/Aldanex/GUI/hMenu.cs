@@ -14,11 +14,10 @@ namespace Aldanex.GUI
     public class HMenu
     {
         /// <summary>
-        /// Items are kept in a Dictionary and addressed by position through ElementAt, so
-        /// selectedIndex relies on the enumeration order of the keys matching the order items were
-        /// added.
+        /// Items are kept in an OrderedDictionary and addressed by position through ElementAt, so
+        /// selectedIndex follows the order items were added, even after a removal.
         /// </summary>
-        private Dictionary<string, IMenuItem> items;
+        private OrderedDictionary<string, IMenuItem> items;
 
         private int selectedIndex;
         private bool activated;  // is a menu item activated
@@ -43,7 +42,7 @@ namespace Aldanex.GUI
         /// <param name="_clickSound"></param>
         private void ctorInit(string _selectSound, string _clickSound)
         {
-            items = new Dictionary<string, IMenuItem>();
+            items = new OrderedDictionary<string, IMenuItem>();
             selectedIndex = 0;
             selectSound = _selectSound;
             clickSound = _clickSound;
@@ -99,6 +98,10 @@ namespace Aldanex.GUI
                 return;
             }
             items.Remove(name);
+            if (selectedIndex >= items.Count)
+            {
+                selectedIndex = Math.Max(0, items.Count - 1);
+            }
         }
 
         /// <summary>
@@ -289,10 +292,10 @@ namespace Aldanex.GUI
             startActivated = false;
 
             // correct selected index
-            if (!(items.Values.ElementAt(selectedIndex).visible))
+            if (items.Count > 0 && !(items.Values.ElementAt(selectedIndex).visible))
             {
                 // find a good default
-                selectedIndex = getNext(0, 1);
+                selectedIndex = items.Values.ElementAt(0).visible ? 0 : getNext(0, 1);
             }
 
 

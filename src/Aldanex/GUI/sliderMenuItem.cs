@@ -135,9 +135,9 @@ namespace Aldanex.GUI
 
             Texture2D _slider = content.Load<Texture2D>(fileName + "_slider");
             Texture2D _sliderSel = null;
-            // The optional selected graphic is found by checking for its compiled file by path
-            // relative to the working directory, not through the content manager.
-            if (File.Exists(fileName + "_sel.xnb"))
+            // The optional selected graphic is found by checking for its compiled file under the
+            // content root, with forward slashes, which every platform reads.
+            if (File.Exists(Path.Combine(content.RootDirectory, fileName.Replace('\\', '/')) + "_sel.xnb"))
             {
                 _sliderSel = content.Load<Texture2D>(fileName + "_sel");
             }
@@ -285,6 +285,9 @@ namespace Aldanex.GUI
             {
                 spriteBatch.Draw(this.sliderTex, DrawPos + this.sliderOff, Color.White);
             }
+
+            // The text follows the right end, after the padding that Width counts.
+            spriteBatch.DrawString(this.font, this.sliderText, DrawPos + this.rightOff + new Vector2((float)(this.rightTex.Width + 20), 0), Color.White);
         }
     }
 }

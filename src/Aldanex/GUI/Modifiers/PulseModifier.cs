@@ -81,10 +81,9 @@ namespace Aldanex.GUI.Modifiers
             }
             else // follows the standard of modifing only to the right and down.
             {
-                // Non-centered mode puts the scaled rect above and to the left of pos, ending at
-                // pos.
-                theRect.X = (int)pos.X - (int)((1 + currentVar) * width);
-                theRect.Y = (int)pos.Y - (int)((1 + currentVar) * height);
+                // Non-centered mode keeps pos as the top-left corner of the scaled rect.
+                theRect.X = (int)pos.X;
+                theRect.Y = (int)pos.Y;
                 theRect.Width = (int)((1 + currentVar) * width);
                 theRect.Height = (int)((1 + currentVar) * height);
             }
@@ -93,12 +92,11 @@ namespace Aldanex.GUI.Modifiers
 
         public Microsoft.Xna.Framework.Rectangle scaleRect(Microsoft.Xna.Framework.Rectangle orig)
         {
-            // currentVar is cast to int before use, so values between -1 and 1 leave the rect
-            // unchanged.
-            theRect.X = orig.X - (int)currentVar;
-            theRect.Y = orig.Y - (int)currentVar;
-            theRect.Width = orig.Width + (int)currentVar * 2;
-            theRect.Height = orig.Height + (int)currentVar * 2;
+            // Scales the rect by 1 + currentVar around its centre, as scaledRect does.
+            theRect.X = orig.X - (int)(currentVar * orig.Width / 2);
+            theRect.Y = orig.Y - (int)(currentVar * orig.Height / 2);
+            theRect.Width = (int)((1 + currentVar) * orig.Width);
+            theRect.Height = (int)((1 + currentVar) * orig.Height);
 
             return theRect;
         }

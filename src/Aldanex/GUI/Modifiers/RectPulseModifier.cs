@@ -54,23 +54,22 @@ namespace Aldanex.GUI.Modifiers
             }
             else
             {
-                theRect.X = (int)pos.X - (int)((1.0f + currentVar) * width);
-                theRect.Y = (int)pos.Y - (int)((1.0f + currentVar) * height);
+                theRect.X = (int)pos.X;
+                theRect.Y = (int)pos.Y;
                 theRect.Width = (int)((1.0f + currentVar) * width);
                 theRect.Height = (int)((1.0f + currentVar) * height);  
             }
             return theRect;
         }
         /// <summary>
-        /// Grows by currentVar pixels on each side. The cast cuts the fraction, so offsets below 1
-        /// leave the rectangle unchanged.
+        /// Scales the rectangle by 1 + currentVar around its centre, as scaledRect does.
         /// </summary>
         public Rectangle scaleRect(Rectangle orig)
         {
-            theRect.X = orig.X - (int)currentVar;
-            theRect.Y = orig.Y - (int)currentVar;
-            theRect.Width = orig.Width + (int)currentVar * 2;
-            theRect.Height = orig.Height + (int)currentVar * 2;
+            theRect.X = orig.X - (int)(currentVar * orig.Width / 2);
+            theRect.Y = orig.Y - (int)(currentVar * orig.Height / 2);
+            theRect.Width = (int)((1.0f + currentVar) * orig.Width);
+            theRect.Height = (int)((1.0f + currentVar) * orig.Height);
             return theRect;
         }
         /// <summary>

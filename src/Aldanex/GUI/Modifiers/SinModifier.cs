@@ -65,9 +65,9 @@ namespace Aldanex.GUI.Modifiers
             }
             else
             {
-                // With center false, pos is the bottom-right corner of the scaled rectangle.
-                this.theRect.X = (int)pos.X - (int)((1 + currentVar) * width);
-                this.theRect.Y = (int)pos.Y - (int)((1 + currentVar) * height);
+                // With center false, pos is the top-left corner of the scaled rectangle.
+                this.theRect.X = (int)pos.X;
+                this.theRect.Y = (int)pos.Y;
                 this.theRect.Width = (int)((1 + currentVar) * width);
                 this.theRect.Height = (int)((1 + currentVar) * height);
             }
@@ -77,12 +77,11 @@ namespace Aldanex.GUI.Modifiers
 
         public Rectangle scaleRect(Rectangle orig)
         {
-            // Since currentVar is at most about 1, the int cast changes the rectangle by at most a
-            // pixel.
-            this.theRect.X = orig.X - (int)this.currentVar;
-            this.theRect.Y = orig.Y - (int)this.currentVar;
-            this.theRect.Width = orig.Width + ((int)this.currentVar * 2);
-            this.theRect.Height = orig.Height + ((int)this.currentVar * 2);
+            // Scales the rectangle by 1 + currentVar around its centre, as scaledRect does.
+            this.theRect.X = orig.X - (int)(this.currentVar * orig.Width / 2);
+            this.theRect.Y = orig.Y - (int)(this.currentVar * orig.Height / 2);
+            this.theRect.Width = (int)((1 + this.currentVar) * orig.Width);
+            this.theRect.Height = (int)((1 + this.currentVar) * orig.Height);
 
             return this.theRect;
         }
