@@ -52,7 +52,7 @@ class DeviceSelectDialog : GameDialog
     {
         // canceled so thats like it
         Game1.instance.storageState = Game1.storageDeviceState.selectedNothing;
-        currentState = dialogState.selectedStorage;
+        currentState = dialogState.noStorage;
     }
 
     public DeviceSelectDialog()
@@ -116,8 +116,9 @@ class DeviceSelectDialog : GameDialog
                     break;
 
                 case Game1.storageDeviceState.selectedStorage:
-                    // This branch does not set currentState.
+                    // The device chosen before is gone: there is no storage now.
                     Game1.instance.storageState = Game1.storageDeviceState.selectedNothing;
+                    currentState = dialogState.noStorage;
                     break;
             };
         }

@@ -156,8 +156,8 @@ public class baseHintDialog : GameDialog
             strlines += st + "\n";
         }
 
-        // The result of Remove is thrown away, so the returned text ends with a newline.
-        strlines.Remove(strlines.Length - 2, 2);
+        // The last line's trailing space and newline go.
+        strlines = strlines.TrimEnd(' ', '\n');
 
         return strlines;
     }

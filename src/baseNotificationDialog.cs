@@ -103,9 +103,8 @@ class baseNotificationDialog : GameDialog
             strlines += st + "\n";
         }
 
-        // String.Remove returns a new string, and its result is not kept, so the trailing newline
-        // stays.
-        strlines.Remove(strlines.Length - 2, 2);
+        // The last line's trailing space and newline go; an empty text has no space to drop.
+        strlines = strlines.TrimEnd(' ', '\n');
 
         return strlines;
     }

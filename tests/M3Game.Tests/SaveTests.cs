@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using Aldanex.Gamestate;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -67,13 +69,51 @@ public class SaveTests
     public void CorruptLevelDataIsReportedAndOkDeletesIt()
     {
         f.ToTitle();
+        // An OK dialog draws its text wrapped, with no newline left at its end, even an empty text.
+        f.Game.pushDialog(new OkDialog(""));
+        f.Step(4);
+        f.Press(Keys.A);
         Write("levelData.xml", "this is not a save");
         f.Game.changeScreen("titlescreen", null);
         f.StepUntil(() => f.TopDialog is OkDialog);
+        f.Step(4);
+        Assert.False(((OkDialog)f.TopDialog).text.EndsWith("\n"));
         Assert.Equal("Error, data seems to be corrupt, it will have to be deleted", GameFixture.Words(((OkDialog)f.TopDialog).text));
         f.Press(Keys.A);
         Assert.Null(f.TopDialog);
         Assert.False(File.Exists(f.SaveFile("levelData.xml")));
+    }
+
+    class Heard : GameDialog
+    {
+        public List<string> messages = new List<string>();
+        protected override void processMessage(string message) { messages.Add(message); }
+    }
+
+    [Fact]
+    public void TheDeviceSelectorReportsNoDeviceWhenCancelledOrWhenTheChosenOneIsGone()
+    {
+        f.ToTitle();
+        Heard heard = new Heard();
+        try
+        {
+            // The device chosen before is gone when the selector shows again.
+            f.Game.playerSave.CancelSelector();
+            f.Game.storageState = Game1.storageDeviceState.selectedStorage;
+            f.Game.pushDialog(new DeviceSelectDialog(), heard);
+            f.Step(2);
+            // The player backs out of the selector.
+            f.Game.storageState = Game1.storageDeviceState.nothing;
+            f.Game.pushDialog(new DeviceSelectDialog(), heard);
+            f.Game.playerSave.CancelSelector();
+            f.Step(2);
+            Assert.Null(f.TopDialog);
+            Assert.Equal(new[] { "nodeviceselected", "nodeviceselected" }, heard.messages);
+        }
+        finally
+        {
+            f.Game.storageState = Game1.storageDeviceState.nothing;
+        }
     }
 
     [Fact]
