@@ -147,8 +147,8 @@ public class BlockGenerator
     }
 
     /// <summary>
-    /// True when no orthogonal neighbour inside the 3x3 grid already holds the same BlockInfo
-    /// instance. Diagonal neighbours are not checked, and the comparison is by reference.
+    /// True when no orthogonal neighbour inside the 3x3 grid already holds the same kind of block.
+    /// Diagonal neighbours are not checked; BlockInfo's == compares ids, so clones match.
     /// </summary>
     protected bool checkSiblings3x3(BlockInfo cBlock, int x, int y, Match3Piece[,] block)
     {
@@ -289,11 +289,11 @@ public class BlockGenerator
         //type 0 is random
 
 
-        return generateRandom3x3(rndElement.Next(0, 2), nBlock);
+        return generateRandom3x3(rndElement.Next(0, 3), nBlock);
     }
     /// <summary>
     /// Type 1 or 2 seeds three copies of nBlock, in cells (0,0),(1,1),(2,0) or (0,0),(1,1),(2,1),
-    /// with no two orthogonally adjacent. Any other type, or a null nBlock, fills the grid at
+    /// one swap away from a run of three. Any other type, or a null nBlock, fills the grid at
     /// random.
     /// </summary>
     public Match3Piece[,] generateRandom3x3(int type, BlockInfo nBlock)

@@ -75,7 +75,7 @@ class LoadingScreen : GameScreen
 	}
 
 	/// <summary>
-	/// Runs on the background thread. The percComp steps (10+20+20+20+30+10) add up to 110.
+	/// Runs on the background thread. The percComp steps (10+20+20+20+20+10) add up to 100.
 	/// </summary>
 	protected void loadThread()
 	{
@@ -95,7 +95,7 @@ class LoadingScreen : GameScreen
 		percComp = percComp + 20;
 		this.mainGame.audioComponent.loadSongs();
 
-		percComp = percComp + 30;
+		percComp = percComp + 20;
 		Aldanex.Particles.Instance.Manager.initPool("explode", 0);
 		percComp = percComp + 10;
 		loadDone = true;

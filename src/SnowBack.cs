@@ -60,10 +60,9 @@ public class SnowBack
             }
 
             rotDir = (rand.Next(0, 10) < 5) ? -1 : 1;
-            // A flake's depth is chosen once and kept across resets. A flake whose depth rolls 0
-            // rolls again on each reset until it is nonzero.
+            // A flake's depth is chosen once, from 1 to 99, and kept across resets.
             if (distance == 0)
-                distance = rand.Next(0, 100);
+                distance = rand.Next(1, 100);
             scale = distance / 120f;
             // Speed rises with the square of depth, so near flakes are both larger and faster. A
             // depth of 50 gives a scale of about 0.42 and a speed of 25, which moves 5 px per
@@ -76,8 +75,7 @@ public class SnowBack
         public void update(float deltaT)
         {
             Position += new Vector2(0, speed * deltaT * 0.2f);
-            // Divides by distance, so a flake with a depth of 0 gets a rotation of NaN, which
-            // would make it vanish from the screen.
+            // Divides by distance, which is never 0.
             rotation += ((speed / (1f * distance)) % 6.282f) * deltaT * rotDir;
 
             // The 30 px margin lets the flake leave the screen fully before it respawns.

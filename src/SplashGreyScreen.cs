@@ -41,6 +41,7 @@ internal class SplashGreyScreen : GameScreen
     public override void onShow()
     {
         base.onShow();
+        t = 0;
     }
 
     public override void onEnterTrans()
@@ -51,8 +52,8 @@ internal class SplashGreyScreen : GameScreen
     }
 
     /// <summary>
-    /// Adds elapsed milliseconds to t and leaves once it passes 2000. t is never set to -1, so
-    /// changeScreen is called on every frame after that point until the screen is replaced.
+    /// Adds elapsed milliseconds to t and leaves once it passes 2000; t is then set to -1, so
+    /// changeScreen is called once.
     /// </summary>
     public override void update(GameTime gameTime)
     {
@@ -64,6 +65,7 @@ internal class SplashGreyScreen : GameScreen
             if (t > 2000)
             {
                 changeScreen("introscreen", new DelayTrans(MintGame.instance.fadeImg, 500));
+                t = -1;
             }
         }
     }

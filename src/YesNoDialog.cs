@@ -72,9 +72,9 @@ class YesNoDialog : baseNotificationDialog
     public override void LoadContent(ContentManager content)
     {
         // Static content is loaded on demand if LoadStaticContent was not called before.
-        if (YesNoDialog.mainFont == null)
+        if (YesNoDialog.YesButtonTemplate == null)
         {
-            OkDialog.LoadStaticContent(content);
+            YesNoDialog.LoadStaticContent(content);
         }
 
         createMenu();

@@ -120,6 +120,8 @@ public class playerData
         }
         catch (Exception e)
         {
+            // The save device reports the failure.
+            throw;
         }
     }
 

@@ -98,8 +98,8 @@ public class slideShow
     public void playSequence(String[] nSeq)
     {
 
-        // A null sequence counts as a stop request.
-        if (nSeq == null)
+        // A null or empty sequence counts as a stop request.
+        if (nSeq == null || nSeq.Length == 0)
         {
             cSequence = null;
             cSlide = -1;
@@ -132,7 +132,7 @@ public class slideShow
     {
         // The timer also advances while stopped or finished, but playSequence resets it when a
         // sequence starts.
-        slideTimer += gameTime.ElapsedGameTime.Milliseconds;
+        slideTimer += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
         if(currentState == slideState.inslide)
         {

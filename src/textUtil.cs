@@ -20,10 +20,9 @@ public static class textUtil
 
         Vector2 offset = Vector2.Zero;
 
-        // The offset is measured on the raw text, not the filtered one; centering and drawn text
-        // agree only while every character is in the font.
-        offset.X = horiz ? -spriteFont.MeasureString(text).X / 2.0f : 0;
-        offset.Y = vert ? -spriteFont.MeasureString(text).Y / 2.0f : 0;
+        // The offset is measured on the filtered text, the one that is drawn.
+        offset.X = horiz ? -spriteFont.MeasureString(validString).X / 2.0f : 0;
+        offset.Y = vert ? -spriteFont.MeasureString(validString).Y / 2.0f : 0;
 
         
         spriteBatch.DrawString(spriteFont, validString, pos + offset, Color.White);

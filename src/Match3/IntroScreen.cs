@@ -33,6 +33,7 @@ namespace Match3
         public override void onEnterTrans()
         {
             base.onEnterTrans();
+            startedMusic = false;
             loadContent();
             init();
             // The sequence is started again after init so playback begins from the first slide

@@ -111,8 +111,6 @@ namespace Match3Game
         public void clear()
         {
             this.blocks.Clear();
-            // After clear the list is null, so calling any other method afterwards throws.
-            this.blocks = null;
         }
         /// <summary>
         /// Loads block GFK
