@@ -158,10 +158,7 @@ namespace Aldanex.Components
 
                     if (currentMusicFadeVol == 0.0f)
                     {
-                        // The list is dropped first, so the stop does not start its next song.
-                        songList = null;
-                        currentSong = null;
-                        MediaPlayer.Stop();
+                        stopMusic();
                         currentFade = FadeStyle.none;
                     }
                     break;
