@@ -159,16 +159,16 @@ public class BlockInfo
     {
         if (underlay != null)
         {
-            spriteBatch.Draw(underlay, new Rectangle(cGridX * 50 + game.LevelOffsetX + xOffset + border,
-                cGridY * 50 + game.LevelOffsetY + yOffset + border,
-                50 - (border * 2), 50 - (border * 2)), null, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
+            spriteBatch.Draw(underlay, new Rectangle(cGridX * Match3Piece.BLOCK_SIZE + game.LevelOffsetX + xOffset + border,
+                cGridY * Match3Piece.BLOCK_SIZE + game.LevelOffsetY + yOffset + border,
+                Match3Piece.BLOCK_SIZE - (border * 2), Match3Piece.BLOCK_SIZE - (border * 2)), null, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
         }
 
         if (magic != null)
         {
-            spriteBatch.Draw(magic, new Rectangle(cGridX * 50 + game.LevelOffsetX + xOffset + border,
-                cGridY * 50 + game.LevelOffsetY + yOffset + border,
-                50 - (border * 2), 50 - (border * 2)), null, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
+            spriteBatch.Draw(magic, new Rectangle(cGridX * Match3Piece.BLOCK_SIZE + game.LevelOffsetX + xOffset + border,
+                cGridY * Match3Piece.BLOCK_SIZE + game.LevelOffsetY + yOffset + border,
+                Match3Piece.BLOCK_SIZE - (border * 2), Match3Piece.BLOCK_SIZE - (border * 2)), null, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
         }
     }
 
@@ -179,15 +179,15 @@ public class BlockInfo
         {
             if (highlighted)
             {
-                spriteBatch.Draw(image, new Rectangle(cGridX * 50 + game.LevelOffsetX + xOffset + border,
-                    cGridY * 50 + game.LevelOffsetY + yOffset + border,
-                    50 - (border * 2), 50 - (border * 2)), sourceRect, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
+                spriteBatch.Draw(image, new Rectangle(cGridX * Match3Piece.BLOCK_SIZE + game.LevelOffsetX + xOffset + border,
+                    cGridY * Match3Piece.BLOCK_SIZE + game.LevelOffsetY + yOffset + border,
+                    Match3Piece.BLOCK_SIZE - (border * 2), Match3Piece.BLOCK_SIZE - (border * 2)), sourceRect, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
             }
             else
             {
-                spriteBatch.Draw(image, new Rectangle(cGridX * 50 + game.LevelOffsetX + xOffset + border,
-                    cGridY * 50 + game.LevelOffsetY + yOffset + border,
-                    50 - (border * 2), 50 - (border * 2)), sourceRect, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
+                spriteBatch.Draw(image, new Rectangle(cGridX * Match3Piece.BLOCK_SIZE + game.LevelOffsetX + xOffset + border,
+                    cGridY * Match3Piece.BLOCK_SIZE + game.LevelOffsetY + yOffset + border,
+                    Match3Piece.BLOCK_SIZE - (border * 2), Match3Piece.BLOCK_SIZE - (border * 2)), sourceRect, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
             }
         }
     }
@@ -219,15 +219,15 @@ public class BlockInfo
             return;
         }
 
-        spriteBatch.Draw(borderImage, new Rectangle(cGridX * 50 + game.LevelOffsetX + xOffset + nBorder,
-                                    cGridY * 50 + game.LevelOffsetY + yOffset + nBorder,
-                                    50 - (nBorder * 2), 50 - (nBorder * 2)), null, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
+        spriteBatch.Draw(borderImage, new Rectangle(cGridX * Match3Piece.BLOCK_SIZE + game.LevelOffsetX + xOffset + nBorder,
+                                    cGridY * Match3Piece.BLOCK_SIZE + game.LevelOffsetY + yOffset + nBorder,
+                                    Match3Piece.BLOCK_SIZE - (nBorder * 2), Match3Piece.BLOCK_SIZE - (nBorder * 2)), null, Color.White, 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
         spriteBatch.End();
         DepthStencilState stencil = spriteBatch.GraphicsDevice.DepthStencilState;
         spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive, null, stencil, null);
-        spriteBatch.Draw(borderImage, new Rectangle(cGridX * 50 + game.LevelOffsetX + xOffset + nBorder,
-                            cGridY * 50 + game.LevelOffsetY + yOffset + nBorder,
-                            50 - (nBorder * 2), 50 - (nBorder * 2)), null, Color.White * ((byte)(boardModifier.scaleInt(250)) / 255f), 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
+        spriteBatch.Draw(borderImage, new Rectangle(cGridX * Match3Piece.BLOCK_SIZE + game.LevelOffsetX + xOffset + nBorder,
+                            cGridY * Match3Piece.BLOCK_SIZE + game.LevelOffsetY + yOffset + nBorder,
+                            Match3Piece.BLOCK_SIZE - (nBorder * 2), Match3Piece.BLOCK_SIZE - (nBorder * 2)), null, Color.White * ((byte)(boardModifier.scaleInt(250)) / 255f), 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
         
         spriteBatch.End();
         spriteBatch.Begin(SpriteSortMode.Deferred, null, null, stencil, null);

@@ -597,7 +597,7 @@ public class Level
             levelData[x, y].frozen = false;
             // 50 px cells, so +25 is the cell centre. For example, x = 2 gives 100 + 370 + 25 =
             // 495.
-            Aldanex.Particles.Instance.Manager.fireEffect("unfreeze", new Vector2(x * 50 + LevelOffsetX + 25, y * 50 + LevelOffsetY + 25), 50 ,"m3level");
+            Aldanex.Particles.Instance.Manager.fireEffect("unfreeze", new Vector2(x * Match3Piece.BLOCK_SIZE + LevelOffsetX + 25, y * Match3Piece.BLOCK_SIZE + LevelOffsetY + 25), 50 ,"m3level");
             Aldanex.Audio.Instance.Manager.playSound("unlock", 200);
 
             //if no more forcefields, disable the powerup
@@ -631,7 +631,7 @@ public class Level
             levelData[x, y].doublePaint = false;
             levelData[x, y].painted = true;
             Aldanex.Audio.Instance.Manager.playSound("matchbrick", 200);
-            Aldanex.Particles.Instance.Manager.fireEffect("armourbreak", new Vector2(x * 50 + LevelOffsetX + 25, y * 50 + LevelOffsetY + 25), 50, "m3level");
+            Aldanex.Particles.Instance.Manager.fireEffect("armourbreak", new Vector2(x * Match3Piece.BLOCK_SIZE + LevelOffsetX + 25, y * Match3Piece.BLOCK_SIZE + LevelOffsetY + 25), 50, "m3level");
         }
         else
         {
@@ -639,7 +639,7 @@ public class Level
             {
                 levelData[x, y].painted = false;
                 Aldanex.Audio.Instance.Manager.playSound("matchbrick", 200);
-                Aldanex.Particles.Instance.Manager.fireEffect("icebreak", new Vector2(x * 50 + LevelOffsetX + 25, y * 50 + LevelOffsetY + 25), 50, "m3level");
+                Aldanex.Particles.Instance.Manager.fireEffect("icebreak", new Vector2(x * Match3Piece.BLOCK_SIZE + LevelOffsetX + 25, y * Match3Piece.BLOCK_SIZE + LevelOffsetY + 25), 50, "m3level");
             }
         }
     }
@@ -832,38 +832,36 @@ public class Level
     //loads level mask data from levelxx.xml
     public bool loadLevelData(string fileName)
     {
-        levelLoadInfo levelInfo = new levelLoadInfo();
         XmlSerializer xs = new XmlSerializer(typeof(levelLoadInfo));
         TextReader fileReader = new StreamReader(("Content\\" + fileName).Replace('\\', '/'));
 
         //grab the level
-        levelInfo = (levelLoadInfo)xs.Deserialize(fileReader);
+        levelLoadInfo loadInfo = (levelLoadInfo)xs.Deserialize(fileReader);
         fileReader.Close();
 
-        // Here y walks columns and x walks rows, so entry x * 13 + y is the cell (column y, row
-        // x). For example, column 2 of row 1 is entry 15.
-        for (int y = 0; y < LEVEL_WIDTH; y++)
+        // Entry row * 13 + col is the cell (col, row). For example, column 2 of row 1 is entry 15.
+        for (int col = 0; col < LEVEL_WIDTH; col++)
         {
-            for (int x = 0; x < LEVEL_HEIGHT; x++)
+            for (int row = 0; row < LEVEL_HEIGHT; row++)
             {
                 //we have a power up, load it
-                if (levelInfo.blockArray[x * LEVEL_WIDTH + y].powerUp != "")
+                if (loadInfo.blockArray[row * LEVEL_WIDTH + col].powerUp != "")
                 {
-                    Match3Piece pUp = powerGen.generatePiece(levelInfo.blockArray[x * LEVEL_WIDTH + y].powerUp);
+                    Match3Piece pUp = powerGen.generatePiece(loadInfo.blockArray[row * LEVEL_WIDTH + col].powerUp);
 
                     if (pUp != null)
                     {
-                        placePiece(y, x, pUp, true);
+                        placePiece(col, row, pUp, true);
                     }
                 }
 
-                levelData[y, x] = levelInfo.blockArray[x * LEVEL_WIDTH + y];
+                levelData[col, row] = loadInfo.blockArray[row * LEVEL_WIDTH + col];
             }
         }
 
         // Available powers come from the file, so the generator is refreshed after the level is
         // read.
-        powerUps.setAvailable(levelInfo.powersEnabled);
+        powerUps.setAvailable(loadInfo.powersEnabled);
         powerGen.updateAvailableBlocks("powers", powerUps);
         // The border is built after levelData is filled, since it is built from the level.
         theBorder = new levelBorder(this);
@@ -914,11 +912,11 @@ public class Level
     }
 
     //get a game grid only if it's selectable
-    public Match3Piece getSelectableGameGrid(int t, int y)
+    public Match3Piece getSelectableGameGrid(int x, int y)
     {
-        Match3Piece piece = getGameGrid(t, y);
+        Match3Piece piece = getGameGrid(x, y);
        
-        if (isFrozen(t, y) || isMasked(t, y))
+        if (isFrozen(x, y) || isMasked(x, y))
         {
             return null;
         }
@@ -927,11 +925,11 @@ public class Level
     }
 
     //get a game grid, cannot be masked
-    public Match3Piece getUnmaskedGameGrid(int t, int y)
+    public Match3Piece getUnmaskedGameGrid(int x, int y)
     {
-        Match3Piece piece = getGameGrid(t, y);
+        Match3Piece piece = getGameGrid(x, y);
 
-        if (isMasked(t, y))
+        if (isMasked(x, y))
         {
             return null;
         }
@@ -1345,43 +1343,43 @@ public class Level
 
     #region Hint/No More Moves
     //make sure we have something to do, in a round about way
-    private void checkForSwap(int t, int y, Match3Piece cPiece, direction invalidDir, List<gameMove> possibleMoves)
+    private void checkForSwap(int x, int y, Match3Piece cPiece, direction invalidDir, List<gameMove> possibleMoves)
     {
-        if (getSelectableGameGrid(t, y) != null)
+        if (getSelectableGameGrid(x, y) != null)
         {
             //it's above me
-            if (cPiece == getSelectableGameGrid(t, y - 1))
+            if (cPiece == getSelectableGameGrid(x, y - 1))
             {
                 if (invalidDir != direction.up)
                 {
-                    possibleMoves.Add(new gameMove(t, y, direction.up));
+                    possibleMoves.Add(new gameMove(x, y, direction.up));
                 }
             }
 
             //it's below me
-            if (cPiece == getSelectableGameGrid(t, y + 1))
+            if (cPiece == getSelectableGameGrid(x, y + 1))
             {
                 if (invalidDir != direction.down)
                 {
-                    possibleMoves.Add(new gameMove(t, y, direction.down));
+                    possibleMoves.Add(new gameMove(x, y, direction.down));
                 }
             }
 
             //it's to the left
-            if (cPiece == getSelectableGameGrid(t - 1, y))
+            if (cPiece == getSelectableGameGrid(x - 1, y))
             {
                 if (invalidDir != direction.left)
                 {
-                    possibleMoves.Add(new gameMove(t, y, direction.left));
+                    possibleMoves.Add(new gameMove(x, y, direction.left));
                 }
             }
 
             //it's to the right
-            if (cPiece == getSelectableGameGrid(t + 1, y))
+            if (cPiece == getSelectableGameGrid(x + 1, y))
             {
                 if (invalidDir != direction.right)
                 {
-                    possibleMoves.Add(new gameMove(t, y, direction.right));
+                    possibleMoves.Add(new gameMove(x, y, direction.right));
                 }
             }
         }
@@ -2156,8 +2154,6 @@ public class Level
                 {
                     Match3Piece.DrawPiece(spriteBatch, this, cellPane, x, y, 0, LevelPiecesOffsetY);
                 }
-
-                Match3Piece gp = getPiece(x, y);
 
                 if (cursorX == x && cursorY == y)
                 {

@@ -476,7 +476,7 @@ public class Match3Piece
         return new Rectangle(gridX * BLOCK_SIZE + game.LevelOffsetX + offX, gridY * BLOCK_SIZE + game.LevelOffsetY + offY, BLOCK_SIZE, BLOCK_SIZE);
     }
 
-    static public Vector2 getSreenPosition(Level game, int gridX, int gridY, float offX, float offY)
+    static public Vector2 getScreenPosition(Level game, int gridX, int gridY, float offX, float offY)
     {
         return new Vector2(gridX * BLOCK_SIZE + game.LevelOffsetX + offX, gridY * BLOCK_SIZE + game.LevelOffsetY + offY);
     }

@@ -57,15 +57,15 @@ public class SpecialBlockInfo : BlockInfo
         }
 
         // The special frame fills the whole 50 px cell and ignores the border value.
-        spriteBatch.Draw(specialBorder, new Rectangle(cGridX * 50 + game.LevelOffsetX + xOffset,
-            cGridY * 50 + game.LevelOffsetY + yOffset, 50, 50), null, Color.White, 0.0f, new Vector2(0,0), SpriteEffects.None, 0.2f);
+        spriteBatch.Draw(specialBorder, new Rectangle(cGridX * Match3Piece.BLOCK_SIZE + game.LevelOffsetX + xOffset,
+            cGridY * Match3Piece.BLOCK_SIZE + game.LevelOffsetY + yOffset, Match3Piece.BLOCK_SIZE, Match3Piece.BLOCK_SIZE), null, Color.White, 0.0f, new Vector2(0,0), SpriteEffects.None, 0.2f);
         // This swaps the batch the same way the base border does, so callers must expect a plain
         // Begin, with their depth-stencil state, to be active afterwards.
         spriteBatch.End();
         DepthStencilState stencil = spriteBatch.GraphicsDevice.DepthStencilState;
         spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive, null, stencil, null);
-        spriteBatch.Draw(specialBorder, new Rectangle(cGridX * 50 + game.LevelOffsetX + xOffset,
-            cGridY * 50 + game.LevelOffsetY + yOffset, 50, 50), null, Color.White * ((byte)(boardModifier.scaleInt(250)) / 255f), 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
+        spriteBatch.Draw(specialBorder, new Rectangle(cGridX * Match3Piece.BLOCK_SIZE + game.LevelOffsetX + xOffset,
+            cGridY * Match3Piece.BLOCK_SIZE + game.LevelOffsetY + yOffset, Match3Piece.BLOCK_SIZE, Match3Piece.BLOCK_SIZE), null, Color.White * ((byte)(boardModifier.scaleInt(250)) / 255f), 0.0f, new Vector2(0, 0), SpriteEffects.None, 0.2f);
         spriteBatch.End();
         spriteBatch.Begin(SpriteSortMode.Deferred, null, null, stencil, null);
     }

@@ -1,5 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Aldanex.Gamestate;
 
 /// <summary>
 /// Projectile that moves one grid cell per 50 px of offset, at 1000 px/s, until it leaves the
@@ -58,7 +59,7 @@ public class crackerFire : levelEntity
 				offY -= (gameTime.ElapsedGameTime.Milliseconds / 1000.0f) * speed;
 				// About every 50 ms at 1000 px/s, the offset passes a full cell; it then moves to
 				// the next cell and the offset resets to 0.
-				if (offY <= -50)
+				if (offY <= -Match3Piece.BLOCK_SIZE)
 				{
 					gridY--;
 					offY = 0;
@@ -67,7 +68,7 @@ public class crackerFire : levelEntity
 
 			case direction.down:
 				offY += (gameTime.ElapsedGameTime.Milliseconds / 1000.0f) * speed;
-				if (offY >= 50)
+				if (offY >= Match3Piece.BLOCK_SIZE)
 				{
 					gridY++;
 					offY = 0;
@@ -76,7 +77,7 @@ public class crackerFire : levelEntity
 
 			case direction.left:
 				offX -= (gameTime.ElapsedGameTime.Milliseconds / 1000.0f) * speed;
-				if (offX <= -50)
+				if (offX <= -Match3Piece.BLOCK_SIZE)
 				{
 					gridX--;
 					offX = 0;
@@ -85,7 +86,7 @@ public class crackerFire : levelEntity
 
 			case direction.right:
 				offX += (gameTime.ElapsedGameTime.Milliseconds / 1000.0f) * speed;
-				if (offX >= 50)
+				if (offX >= Match3Piece.BLOCK_SIZE)
 				{
 					gridX++;
 					offX = 0;
@@ -94,9 +95,9 @@ public class crackerFire : levelEntity
 
         }
 
-        Vector2 screenPos = Match3Piece.getSreenPosition(gameLevel, gridX, gridY, offX, offY);
+        Vector2 screenPos = Match3Piece.getScreenPosition(gameLevel, gridX, gridY, offX, offY);
         // Any position outside the 1280x720 screen ends the projectile.
-        if (screenPos.X < 0 || screenPos.X > 1280 || screenPos.Y < 0 || screenPos.Y > 720)
+        if (screenPos.X < 0 || screenPos.X > MintGame.SCREENW || screenPos.Y < 0 || screenPos.Y > MintGame.SCREENH)
         {
             alive = false;
             return;

@@ -12,13 +12,13 @@ class levelBorder
     List<Rectangle> imgs;        
 
     /// <summary>
-    /// t is the column. Neighbours outside the grid go to isMasked unchanged, so the edge is
+    /// x is the column. Neighbours outside the grid go to isMasked unchanged, so the edge is
     /// outlined only if isMasked treats them as masked.
     /// </summary>
-    void processBlock(int t, int y, Level gameLevel)
+    void processBlock(int x, int y, Level gameLevel)
     {
         // if masked return
-        if (gameLevel.isMasked(t, y))
+        if (gameLevel.isMasked(x, y))
         {
             return;
         }
@@ -27,60 +27,59 @@ class levelBorder
         Rectangle r;
         
         // if tl is masked
-        if (gameLevel.isMasked(t - 1, y - 1))
+        if (gameLevel.isMasked(x - 1, y - 1))
         {
-            // Rectangles are in level coordinates and the level offset is added at draw time; the
-            // 50 here matches Match3Piece.BLOCK_SIZE.
-            r = new Rectangle(t * 50 - bWidth, y * 50 - bWidth, bWidth, bWidth);
+            // Rectangles are in level coordinates and the level offset is added at draw time.
+            r = new Rectangle(x * Match3Piece.BLOCK_SIZE - bWidth, y * Match3Piece.BLOCK_SIZE - bWidth, bWidth, bWidth);
             imgs.Add(r);
         }
 
         // if top is masked : 
-        if (gameLevel.isMasked(t, y - 1))
+        if (gameLevel.isMasked(x, y - 1))
         {
-            r = new Rectangle(t * 50, y * 50 - bWidth, 50, bWidth);
+            r = new Rectangle(x * Match3Piece.BLOCK_SIZE, y * Match3Piece.BLOCK_SIZE - bWidth, Match3Piece.BLOCK_SIZE, bWidth);
             imgs.Add(r);
         }
 
         // if tr is masked : 
-        if (gameLevel.isMasked(t + 1, y - 1))
+        if (gameLevel.isMasked(x + 1, y - 1))
         {
-            r = new Rectangle((t + 1) * 50, y * 50 - bWidth, bWidth, bWidth);
+            r = new Rectangle((x + 1) * Match3Piece.BLOCK_SIZE, y * Match3Piece.BLOCK_SIZE - bWidth, bWidth, bWidth);
             imgs.Add(r);
         }
 
         // if l is masked : 
-        if (gameLevel.isMasked(t - 1, y))
+        if (gameLevel.isMasked(x - 1, y))
         {
-            r = new Rectangle(t * 50 - bWidth, y * 50, bWidth, 50);
+            r = new Rectangle(x * Match3Piece.BLOCK_SIZE - bWidth, y * Match3Piece.BLOCK_SIZE, bWidth, Match3Piece.BLOCK_SIZE);
             imgs.Add(r);
         }
 
         // if r is masked : 
-        if (gameLevel.isMasked(t + 1, y))
+        if (gameLevel.isMasked(x + 1, y))
         {
-            r = new Rectangle((t + 1) * 50, y * 50, bWidth, 50);
+            r = new Rectangle((x + 1) * Match3Piece.BLOCK_SIZE, y * Match3Piece.BLOCK_SIZE, bWidth, Match3Piece.BLOCK_SIZE);
             imgs.Add(r);
         }
 
         // if bl is masked : 
-        if (gameLevel.isMasked(t - 1, y + 1))
+        if (gameLevel.isMasked(x - 1, y + 1))
         {
-            r = new Rectangle(t * 50 - bWidth, (y + 1) * 50, bWidth, bWidth);
+            r = new Rectangle(x * Match3Piece.BLOCK_SIZE - bWidth, (y + 1) * Match3Piece.BLOCK_SIZE, bWidth, bWidth);
             imgs.Add(r);
         }
 
         // if bottom is masked : 
-        if (gameLevel.isMasked(t, y + 1))
+        if (gameLevel.isMasked(x, y + 1))
         {
-            r = new Rectangle(t * 50, (y + 1) * 50, 50, bWidth);
+            r = new Rectangle(x * Match3Piece.BLOCK_SIZE, (y + 1) * Match3Piece.BLOCK_SIZE, Match3Piece.BLOCK_SIZE, bWidth);
             imgs.Add(r);
         }
 
         // if br is masked : 
-        if (gameLevel.isMasked(t + 1, y + 1))
+        if (gameLevel.isMasked(x + 1, y + 1))
         {
-            r = new Rectangle((t + 1) * 50, (y + 1) * 50, bWidth, bWidth);
+            r = new Rectangle((x + 1) * Match3Piece.BLOCK_SIZE, (y + 1) * Match3Piece.BLOCK_SIZE, bWidth, bWidth);
             imgs.Add(r);
         }
     }
@@ -93,11 +92,11 @@ class levelBorder
         if (gameLevel == null)
             throw new InvalidOperationException();
         imgs = new List<Rectangle>();
-        for (int t = 0; t < gameLevel.LEVEL_WIDTH; t++)
+        for (int x = 0; x < gameLevel.LEVEL_WIDTH; x++)
         {
             for (int y = 0; y < gameLevel.LEVEL_HEIGHT; y++)
             {
-                processBlock(t, y, gameLevel);
+                processBlock(x, y, gameLevel);
             }
         }
     }

@@ -25,8 +25,8 @@ public class sbagBlockInfo : SpecialBlockInfo
     public override bool onSelect(Level gameLevel, Match3Piece piece)
     {
         // 10,000,000 ticks is one second, used as a fixed game time for placing the power-up.
-        TimeSpan x = new TimeSpan(10000000);
-        GameTime gt = new GameTime(x, x);
+        TimeSpan oneSecond = new TimeSpan(10000000);
+        GameTime gt = new GameTime(oneSecond, oneSecond);
 
         gameLevel.killBlock(piece.gridX, piece.gridY, 0);
         Match3Piece np = null;
