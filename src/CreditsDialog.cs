@@ -66,7 +66,7 @@ class CreditsDialog : GameDialog //this creates a pop-up dialog frame
         spriteBatch.Begin();
         // The background is stretched over a fixed 1280 by 720 area, whatever the size of the back
         // buffer.
-        spriteBatch.Draw(backGround, new Rectangle(0, 0, 1280, 720), null, Color.White);
+        spriteBatch.Draw(backGround, new Rectangle(0, 0, MintGame.SCREENW, MintGame.SCREENH), null, Color.White);
         spriteBatch.Draw(dialog, new Vector2(140f, 0f), Color.White);
         spriteBatch.Draw(topstring, new Vector2(320f, 0f), Color.White);
         spriteBatch.Draw(okButton, new Vector2(335f, 550f), Color.White);

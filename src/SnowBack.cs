@@ -50,13 +50,13 @@ public class SnowBack
             {
                 // On respawn the flake starts up to one screen height above the top, so it drifts
                 // in rather than popping into view.
-                Position = new Vector2(rand.Next(0, 1280), rand.Next(-720, 0));
+                Position = new Vector2(rand.Next(0, MintGame.SCREENW), rand.Next(-MintGame.SCREENH, 0));
             }
             else
             {
                 // The first layout spreads flakes over the screen and a band above it, so snow is
                 // visible from the first frame.
-                Position = new Vector2(rand.Next(0, 1280), rand.Next(-320, 720));
+                Position = new Vector2(rand.Next(0, MintGame.SCREENW), rand.Next(-320, MintGame.SCREENH));
             }
 
             rotDir = (rand.Next(0, 10) < 5) ? -1 : 1;
@@ -79,7 +79,7 @@ public class SnowBack
             rotation += ((speed / (1f * distance)) % 6.282f) * deltaT * rotDir;
 
             // The 30 px margin lets the flake leave the screen fully before it respawns.
-            if (Position.Y > (720 + 30))
+            if (Position.Y > (MintGame.SCREENH + 30))
             {
                 reset();
             }

@@ -218,7 +218,7 @@ class hbMapScreen : GameScreen
 		buttonA = content.Load<Texture2D>("Shared\\GUI\\ButtonA");
 		buttonB = content.Load<Texture2D>("Shared\\GUI\\ButtonB");
 		fadeGfk = content.Load<Texture2D>("Match3\\Tiles\\Underlays\\cellpane");
-		fadeRect = new Rectangle(0, 600, 1280, 120);
+		fadeRect = new Rectangle(0, 600, MintGame.SCREENW, 120);
 		mapBackRect = new Rectangle(0, 0, 1280, 1280);
 	}
 
@@ -405,7 +405,7 @@ class hbMapScreen : GameScreen
 		spriteBatch.Begin();
 		// Background parallax: y = 15/28 * (50 - cOffset) - 150. With cOffset 250 this gives -107
 		// - 150 = -257.
-		mapBackRect = new Rectangle(0, (int)(((float)(15.0f / 28.0f)) * ((int)offSetVect.Y + 50))-150, 1280, 1280);
+		mapBackRect = new Rectangle(0, (int)((15.0f / 28.0f) * ((int)offSetVect.Y + 50))-150, 1280, 1280);
 		spriteBatch.Draw(mapBack, mapBackRect, Color.White);
 		spriteBatch.Draw(selTree, offSetVect, Color.White);
 

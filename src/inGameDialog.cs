@@ -28,7 +28,7 @@ class InGameDialog : GameDialog
     private Level gameLevel;
     private LevelPanel thePanel;
     private decalManager screenDecals;
-    private Texture2D goToast, wolldoneToast;
+    private Texture2D goToast, welldoneToast;
     private SpriteFont completeFont, mainFont;
     private levelsInfo levels;
     private SnowBack starField;
@@ -39,7 +39,7 @@ class InGameDialog : GameDialog
     private int preplayertimer;
     private int dieTrans;
     public bool infiniteMode;
-    private currentState screenSate;
+    private currentState screenState;
     /// <summary>
     /// Indexed by level number in Update; the entry at index i pairs with the texture loaded as
     /// hint(i+1), so both lists must keep the same order and length of nine.
@@ -58,7 +58,7 @@ class InGameDialog : GameDialog
     public InGameDialog()
         : base()
     {
-        levels = (M3Game.Game1.instance as M3Game.Game1).gameLevels;
+        levels = M3Game.Game1.instance.gameLevels;
         currentLevel = 0;
         screenDecals = new decalManager();
         starField = new SnowBack();
@@ -70,7 +70,7 @@ class InGameDialog : GameDialog
         content = _content;
 
         goToast = content.Load<Texture2D>("Match3/GUI/Toast/go");
-        wolldoneToast = content.Load<Texture2D>("Match3/GUI/Toast/welldone");
+        welldoneToast = content.Load<Texture2D>("Match3/GUI/Toast/welldone");
 
         completeFont = content.Load<SpriteFont>("Shared\\Fonts\\largeFont");
         mainFont = content.Load<SpriteFont>("Shared\\Fonts\\mainYellow");
@@ -101,9 +101,9 @@ class InGameDialog : GameDialog
         gameLevel = new Level(MintGame.instance, M3Game.Game1.instance.gameLevels.currentLevel);
         gameLevel.loadContent(content);
         gameLevel.init(thePanel);
-        gameLevel.LevelOffsetY = -720;
+        gameLevel.LevelOffsetY = -MintGame.SCREENH;
         thePanel.position.X = 0;
-        screenSate = currentState.guiShowing;
+        screenState = currentState.guiShowing;
         screenDecals.Clear();
         // Five music tracks rotate by level number: level 7 plays "level2".
         Aldanex.Audio.Instance.Manager.playMusic("level" + (M3Game.Game1.instance.gameLevels.currentLevel.levelNumber % 5), 500);
@@ -158,7 +158,7 @@ class InGameDialog : GameDialog
             case "startnextlevel":
                 reset();
                 prepareLevel();
-                screenSate = currentState.guiShowing;
+                screenState = currentState.guiShowing;
                 break;
         }
     }
@@ -195,7 +195,7 @@ class InGameDialog : GameDialog
         base.Update(gameTime, callingScreen, input);
         // Milliseconds is only the millisecond part of the elapsed time, so a frame of a second or
         // more counts as less than its real length.
-        float secs= (float)(gameTime.ElapsedGameTime.Milliseconds)/ (float)(1000);
+        float secs = gameTime.ElapsedGameTime.Milliseconds / 1000f;
         // Update pins the panel at the origin every frame, so any position set by slidePanels or
         // reset lasts only until the next Update.
         thePanel.position = new Vector2(0, 0);
@@ -204,12 +204,12 @@ class InGameDialog : GameDialog
         {
             callingScreen.pushDialog("pause");
         }
-        switch(screenSate)
+        switch(screenState)
         {
             case currentState.nothing:
                 break;
             case currentState.guiShowing:
-                screenSate = currentState.slidingDown;
+                screenState = currentState.slidingDown;
                 break;
             case currentState.slidingDown:
                 gameLevel.updateEffects(gameTime);
@@ -219,7 +219,7 @@ class InGameDialog : GameDialog
                 gameLevel.LevelOffsetY = ((gameLevel.LevelOffsetY)>100)?100:gameLevel.LevelOffsetY+(int)(700.0f*secs);
                 if (gameLevel.LevelOffsetY ==100 )
                 {
-                    screenSate = currentState.slidingUp;
+                    screenState = currentState.slidingUp;
                 }
                 break;
             case currentState.slidingUp:
@@ -232,21 +232,21 @@ class InGameDialog : GameDialog
                     preplayertimer = 2000;
                     screenDecals.Add(new ScaleImageDecal(goToast, new Vector2(640, 360), 1.5f,preplayertimer,0,"Play!!"));
                     Aldanex.Audio.Instance.Manager.playSound("levelstart", 200);
-                    screenSate = currentState.playing;
+                    screenState = currentState.playing;
                     // This local hides the currentLevel field; the tip is chosen by the level's
                     // own number, and only numbers 0 to 8 have a tip.
                     int currentLevel = M3Game.Game1.instance.gameLevels.currentLevel.levelNumber;
                     if (currentLevel < 9)
                     {
-                        callingScreen.pushDialog(new baseHintDialog(levelHints[currentLevel], null, hintImages[currentLevel]),(IListener)this);
+                        callingScreen.pushDialog(new baseHintDialog(levelHints[currentLevel], null, hintImages[currentLevel]), this);
                     }
                 }
                 break;
             case currentState.preplay:
-                preplayertimer -= (int)gameTime.ElapsedGameTime.Milliseconds;
+                preplayertimer -= gameTime.ElapsedGameTime.Milliseconds;
                 if (preplayertimer <= 0)
                 {
-                    screenSate = currentState.playing;
+                    screenState = currentState.playing;
                     Aldanex.Audio.Instance.Manager.playSound("levelstart", 200);
                     screenDecals.Add(new ScaleTextDecal(completeFont, new Vector2(640, 360), 1.5f, 1000, 0, "Go"));
                 } 
@@ -257,7 +257,7 @@ class InGameDialog : GameDialog
                 // checking only the count would end the level in the middle of an animation.
                 if (gameLevel.countPainted() == 0 && gameLevel.piecesActive == false)
                 {
-                    screenSate = currentState.preDie;
+                    screenState = currentState.preDie;
                     // With dieTrans at 0, preDie lasts only until the first frame with a nonzero
                     // elapsed time, then the end sequence starts.
                     dieTrans = 0;
@@ -268,14 +268,14 @@ class InGameDialog : GameDialog
                 break;
             case currentState.preDie:
                 gameLevel.updateEffects(gameTime);
-                dieTrans-=(int)gameTime.ElapsedGameTime.Milliseconds;
+                dieTrans-=gameTime.ElapsedGameTime.Milliseconds;
                 
                 if (dieTrans < 0)
                 {
                     Aldanex.Audio.Instance.Manager.playMusic("levelend", 2000);
                     Aldanex.Audio.Instance.Manager.playSound("levelend", 200);
-                    screenDecals.Add(new ScaleImageDecal(wolldoneToast, new Vector2(640, 360), 2.5f, 2000, 0, "Level Complete"));
-                    screenSate = currentState.piecesDying;
+                    screenDecals.Add(new ScaleImageDecal(welldoneToast, new Vector2(640, 360), 2.5f, 2000, 0, "Level Complete"));
+                    screenState = currentState.piecesDying;
                     // 2500 is a marker for the first frame of piecesDying; the decrement straight
                     // after makes killAll run only once, and the rest of the count is the wait
                     // before the board clears.
@@ -291,10 +291,10 @@ class InGameDialog : GameDialog
                     gameLevel.killAll();
                     Aldanex.Particles.Instance.Manager.Clear("magic");
                 }
-                nextKill-=(int)gameTime.ElapsedGameTime.Milliseconds;
+                nextKill-=gameTime.ElapsedGameTime.Milliseconds;
                 if (nextKill <= 0)
                 {
-                    screenSate = currentState.boardClearing;
+                    screenState = currentState.boardClearing;
                 }
                 break;
             case currentState.boardClearing:
@@ -304,11 +304,11 @@ class InGameDialog : GameDialog
                 gameLevel.LevelOffsetY = ((gameLevel.LevelOffsetY) > 780) ? 780 : gameLevel.LevelOffsetY + 15;
                 if (gameLevel.LevelOffsetY == 780)
                 {
-                    screenSate = currentState.guiClearing;
+                    screenState = currentState.guiClearing;
                 }
                 break;
             case currentState.guiClearing:
-                screenSate = currentState.endOfLevel;
+                screenState = currentState.endOfLevel;
                 // The last index in gameLevels ends the game; any other index stores the results
                 // in LevelCompleteDialog's static fields first.
                 if (M3Game.Game1.instance.gameLevels.levelCount - 1 == M3Game.Game1.instance.gameLevels.currentLevelIndex)
@@ -317,7 +317,7 @@ class InGameDialog : GameDialog
                 }
                 else
                 {
-                    LevelCompleteDialog.cSCore = gameLevel.currentScore;
+                    LevelCompleteDialog.cScore = gameLevel.currentScore;
                     LevelCompleteDialog.cTime = gameLevel.levelSeconds;
                     LevelCompleteDialog.cLevel = gameLevel.levelNumber;
                     LevelCompleteDialog.cMatches = gameLevel.matches;

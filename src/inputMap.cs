@@ -30,9 +30,7 @@ class inputMap
     /// </summary>
     private float getAnalogue(InputState input, string button)
     {
-        float toReturn = 0.0f;
-
-        return toReturn;
+        return 0.0f;
     }
 
 

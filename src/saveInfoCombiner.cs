@@ -23,13 +23,13 @@ public class saveInfoCombiner
 	public void pushToLevelsInfo(levelsInfo info)
 	{
 		// Pushes the stored save info into the save info of each level
-        foreach (LevelInfo linfo in info.lLevels)
+        foreach (LevelInfo level in info.lLevels)
         {
-            foreach (levelSaveInfo lInfo in saveInfo)
+            foreach (levelSaveInfo stored in saveInfo)
             {
-                if (lInfo.isSame(linfo.saveInfo))
+                if (stored.isSame(level.saveInfo))
                 {
-                    linfo.saveInfo.mergeWith(lInfo);
+                    level.saveInfo.mergeWith(stored);
                 }
             }
         }
@@ -45,30 +45,30 @@ public class saveInfoCombiner
 
 		// Pulls save info from the save info of each level
 		bool pulled;
-		foreach (LevelInfo linfo in info.lLevels)
+		foreach (LevelInfo level in info.lLevels)
 		{
 			pulled = false;
 
-			foreach (levelSaveInfo lInfo in saveInfo)
+			foreach (levelSaveInfo stored in saveInfo)
 			{
-				if (lInfo.isSame(linfo.saveInfo))
+				if (stored.isSame(level.saveInfo))
 				{
-					lInfo.mergeWith(linfo.saveInfo);
+					stored.mergeWith(level.saveInfo);
 					pulled = true;
 				}
 			}
 
 			// The appended record is the level's own object, not a copy, so later changes to the
 			// level show up in saveInfo.
-			if (pulled == false && linfo.saveInfo != null)
+			if (pulled == false && level.saveInfo != null)
 			{
-				newInfos.Add(linfo.saveInfo);
+				newInfos.Add(level.saveInfo);
 			}
 		}
 
-		foreach (levelSaveInfo lInfo in newInfos)
+		foreach (levelSaveInfo newInfo in newInfos)
 		{
-			saveInfo.Add(lInfo);
+			saveInfo.Add(newInfo);
 		}
 	}
 
@@ -77,12 +77,12 @@ public class saveInfoCombiner
 	/// </summary>
 	public bool pushToFile()
 	{
-        return ((EasyStorage.SaveDevice)(Game1.instance.playerSave)).Save("holidaybonusdata", "levelData.xml", saveData);
+        return Game1.instance.playerSave.Save("holidaybonusdata", "levelData.xml", saveData);
 	}
 
 	public bool pullFromFile()
 	{
-        return ((EasyStorage.SaveDevice)(Game1.instance.playerSave)).Load("holidaybonusdata", "levelData.xml", loadData);
+        return Game1.instance.playerSave.Load("holidaybonusdata", "levelData.xml", loadData);
 	}
 
 	/// <summary>
@@ -106,28 +106,28 @@ public class saveInfoCombiner
 		List<levelSaveInfo> newInfos = new List<levelSaveInfo>();
 
 		bool pulled;
-		foreach (levelSaveInfo linfo in loaded)
+		foreach (levelSaveInfo loadedInfo in loaded)
 		{
 			pulled = false;
 
-			foreach (levelSaveInfo lInfo in saveInfo)
+			foreach (levelSaveInfo stored in saveInfo)
 			{
-				if (lInfo.isSame(linfo))
+				if (stored.isSame(loadedInfo))
 				{
-					lInfo.mergeWith(linfo);
+					stored.mergeWith(loadedInfo);
 					pulled = true;
 				}
 			}
 
-			if (pulled == false && linfo != null)
+			if (pulled == false && loadedInfo != null)
 			{
-				newInfos.Add(linfo);
+				newInfos.Add(loadedInfo);
 			}
 		}
 
-		foreach (levelSaveInfo lInfo in newInfos)
+		foreach (levelSaveInfo newInfo in newInfos)
 		{
-			saveInfo.Add(lInfo);
+			saveInfo.Add(newInfo);
 		}
 	}
 

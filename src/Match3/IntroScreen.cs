@@ -101,7 +101,7 @@ namespace Match3
         public override void draw()
         {
             base.draw();
-            slides.draw(spriteBatch, new Rectangle(0,0,1280,720));
+            slides.draw(spriteBatch, new Rectangle(0,0,MintGame.SCREENW,MintGame.SCREENH));
 
         }
     }

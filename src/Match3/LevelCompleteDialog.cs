@@ -56,7 +56,7 @@ namespace Match3
         /// <summary>
         /// The players ending score
         /// </summary>
-        public static int cSCore ;
+        public static int cScore ;
 
         /// <summary>
         /// Matches made during the level
@@ -146,7 +146,7 @@ namespace Match3
             textUtil.drawTextCentered(spriteBatch, textFont, "Matches", new Vector2(xp, menuRect.Y + 180),true,false);
             textUtil.drawTextCentered(spriteBatch, textFont, "Time", new Vector2(xp, menuRect.Y + 230),true,false);
 
-            spriteBatch.DrawString(textFont, cSCore.ToString(), new Vector2(xp+100, menuRect.Y + 130),Color.White);
+            spriteBatch.DrawString(textFont, cScore.ToString(), new Vector2(xp+100, menuRect.Y + 130),Color.White);
             spriteBatch.DrawString(textFont, cMatches.ToString(), new Vector2(xp + 100, menuRect.Y + 180), Color.White);
             spriteBatch.DrawString(textFont, levelTimeString, new Vector2(xp+100, menuRect.Y + 230), Color.White);
             spriteBatch.Draw(aButton, new Vector2(menuRect.X + menuRect.Width/2-25, menuRect.Y + 300), Color.White);

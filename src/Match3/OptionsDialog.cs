@@ -55,7 +55,7 @@ namespace Match3
         public OptionsDialog()
         {
             position = new Vector2(0, 0);
-            size = new Vector2(1280, 720);
+            size = new Vector2(MintGame.SCREENW, MintGame.SCREENH);
 
         }
 
@@ -137,7 +137,7 @@ namespace Match3
         public override void Draw(SpriteBatch spriteBatch)
 		{
 			spriteBatch.Begin();
-            spriteBatch.Draw(backGround, new Rectangle(0, 0, 1280, 720), Color.White);
+            spriteBatch.Draw(backGround, new Rectangle(0, 0, MintGame.SCREENW, MintGame.SCREENH), Color.White);
             spriteBatch.Draw(dialog, new Vector2(140, 0), Color.White);
             spriteBatch.Draw(topstring, new Vector2(320, 0), Color.White);
 

@@ -23,7 +23,7 @@ namespace Match3Game
         public GameCompleteDialog():base()
         {
             this.position = new Vector2(0f,0f);
-            this.size = new Vector2(1280f, 720f);       
+            this.size = new Vector2(MintGame.SCREENW, MintGame.SCREENH);       
         }
         public override void LoadContent(ContentManager content)
         {
@@ -67,7 +67,7 @@ namespace Match3Game
 
 
             spriteBatch.Begin();
-            spriteBatch.Draw(this.backDrop, new Rectangle(0,0,1280,720), null, Color.White);
+            spriteBatch.Draw(this.backDrop, new Rectangle(0,0,MintGame.SCREENW,MintGame.SCREENH), null, Color.White);
             spriteBatch.Draw(this.santa, new Vector2(480, 260), Color.White);
             
             spriteBatch.Draw(this.okButton, new Vector2(615, 570), Color.White);

@@ -23,12 +23,12 @@ namespace Match3Game
         public UnpluggedDialog():base()
         {
             this.position = new Vector2(0f,0f);
-            this.size = new Vector2(1280f, 720f);       
+            this.size = new Vector2(MintGame.SCREENW, MintGame.SCREENH);       
         }
         public override void LoadContent(ContentManager content)
         {
             this.fadeGfk = content.Load<Texture2D>("Match3\\Tiles\\Underlays\\cellpane");
-            this.fadeRect = new Rectangle(0, 320,1280, 80);
+            this.fadeRect = new Rectangle(0, 320,MintGame.SCREENW, 80);
             hudFont = content.Load<SpriteFont>("Shared/Fonts/MainYellow");
         }
         public override void Update(GameTime gameTime, GameScreen callingScreen, Aldanex.Input.InputState input)
@@ -58,7 +58,7 @@ namespace Match3Game
             spriteBatch.Begin();
             spriteBatch.Draw(this.fadeGfk, this.fadeRect, Color.White);
             textUtil.drawTextCentered(spriteBatch, hudFont, "Please reconnect Controller " + this.controllerNo.ToString() +
-                " and press start", new Vector2(1280.0f / 2, 720.0f / 2), true, true);
+                " and press start", new Vector2(MintGame.SCREENW / 2.0f, MintGame.SCREENH / 2.0f), true, true);
             spriteBatch.End();
         }
 

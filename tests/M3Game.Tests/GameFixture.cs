@@ -187,7 +187,7 @@ public class GameFixture : IDisposable
     {
         GameDialog inGame = Game.getDialog("ingame");
         Level level = (Level)Get(inGame, "gameLevel");
-        StepUntil(() => Get(inGame, "screenSate").ToString() == "playing");
+        StepUntil(() => Get(inGame, "screenState").ToString() == "playing");
         Step();
         if (TopDialog is baseHintDialog)
             Press(Keys.A);

@@ -204,7 +204,7 @@ public class LevelTests
         Assert.Equal(0, l.countPainted());
         f.StepUntil(() => f.Dialog == "levelComplete");
         Assert.Equal(0, LevelCompleteDialog.cLevel);
-        Assert.Equal(l.currentScore, LevelCompleteDialog.cSCore);
+        Assert.Equal(l.currentScore, LevelCompleteDialog.cScore);
         Assert.Equal(l.matches, LevelCompleteDialog.cMatches);
         Assert.Equal(l.levelSeconds, LevelCompleteDialog.cTime);
         Assert.True(l.levelSeconds >= 1);

@@ -95,7 +95,7 @@ namespace Match3Game.GUI
             float fuelMultiplier = (float)this.gaugeRect.Width / (float)this.maxVal;
 
             // fuel gauge (handed in units)
-            this.fuelRect = new Rectangle((int)this.position.X + 11, (int)this.position.Y, (int)((float)fuelMultiplier * this.progress), (int)this.gaugeSize.Y);
+            this.fuelRect = new Rectangle((int)this.position.X + 11, (int)this.position.Y, (int)(fuelMultiplier * this.progress), (int)this.gaugeSize.Y);
         }
 
         /// <summary>
