@@ -106,33 +106,28 @@ namespace Aldanex.Components
 
             // Each template is loaded, given its content and initialised once here. Instances are
             // DeepCopy clones of these, so the templates themselves are never triggered.
-            ParticleEffect temp = new ParticleEffect();
-            temp = Game.Content.Load<ParticleEffect>("shared\\particles\\snowGravity");
+            ParticleEffect temp = Game.Content.Load<ParticleEffect>("shared\\particles\\snowGravity");
             temp.LoadContent(Game.Content);
             temp.Initialise();
             // The key "explode" maps to the snowGravity asset, so callers must use the key, not
             // the file name.
             templates["explode"] = temp;
 
-            temp = new ParticleEffect();
             temp = Game.Content.Load<ParticleEffect>("shared\\particles\\magicDust");
             temp.LoadContent(Game.Content);
             temp.Initialise();
             templates["magicdust"] = temp;
 
-            temp = new ParticleEffect();
             temp = Game.Content.Load<ParticleEffect>("shared\\particles\\iceBreak");
             temp.LoadContent(Game.Content);
             temp.Initialise();
             templates["icebreak"] = temp;
 
-            temp = new ParticleEffect();
             temp = Game.Content.Load<ParticleEffect>("shared\\particles\\armourBreak");
             temp.LoadContent(Game.Content);
             temp.Initialise();
             templates["armourbreak"] = temp;
 
-            temp = new ParticleEffect();
             temp = Game.Content.Load<ParticleEffect>("shared\\particles\\unfreeze");
             temp.LoadContent(Game.Content);
             temp.Initialise();

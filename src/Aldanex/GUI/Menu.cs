@@ -132,7 +132,7 @@ namespace Aldanex.GUI
                 if (key == name)
                 {
                     selectedIndex = index;
-                    break; ;
+                    break;
                 }
 
                 index++;

@@ -7,8 +7,7 @@ using Aldanex.GUI;
 namespace Aldanex.GUI
 {
     /// <summary>
-    /// Image version of ScaleTextDecal with the same timing. The texture is stored as theFont, and
-    /// text is stored but never drawn.
+    /// Image version of ScaleTextDecal with the same timing. The text is stored but never drawn.
     /// </summary>
     class ScaleImageDecal : IDecal
     {
@@ -16,7 +15,7 @@ namespace Aldanex.GUI
         private int lifeRemaining;
         private int countDown;
 
-        private Texture2D theFont;
+        private Texture2D theImage;
 
         private String text;
 
@@ -30,9 +29,9 @@ namespace Aldanex.GUI
 
         public bool alive { get; protected set; }
 
-        public ScaleImageDecal(Texture2D _theFont, Vector2 _position, float _finalScale, int _lifeSpan, int _countdown, string _text)
+        public ScaleImageDecal(Texture2D _theImage, Vector2 _position, float _finalScale, int _lifeSpan, int _countdown, string _text)
         {
-            theFont = _theFont;
+            theImage = _theImage;
             lifeSpan = _lifeSpan;
             lifeRemaining = lifeSpan;
             countDown = _countdown;
@@ -68,7 +67,6 @@ namespace Aldanex.GUI
 
             // Growth starts at 0 and reaches finalScale as life runs out.
             scale = (1.0f - lifeLeft) * finalScale;
-            scale = (1.0f - lifeLeft) * finalScale;
             lifeRemaining -= gameTime.ElapsedGameTime.Milliseconds;
         }
 
@@ -78,8 +76,8 @@ namespace Aldanex.GUI
             {
                 // The origin is the texture center, with integer halves, so the image scales
                 // around position.
-                spriteBatch.Draw(this.theFont, this.position + offset, null,
-                     Color.White * ((byte)this.alpha / 255f), 0, new Vector2(theFont.Width / 2, theFont.Height / 2), scale, SpriteEffects.None, 0);
+                spriteBatch.Draw(this.theImage, this.position + offset, null,
+                     Color.White * ((byte)this.alpha / 255f), 0, new Vector2(theImage.Width / 2, theImage.Height / 2), scale, SpriteEffects.None, 0);
             }
         }
 

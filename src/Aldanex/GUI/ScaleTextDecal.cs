@@ -72,7 +72,6 @@ namespace Aldanex.GUI
             // Scale is computed before lifeRemaining is reduced, so the first visible frame draws
             // at scale 0.
             scale = (1.0f - lifeLeft) * finalScale;
-            scale = (1.0f - lifeLeft) * finalScale;
             lifeRemaining -= gameTime.ElapsedGameTime.Milliseconds;
         }
 

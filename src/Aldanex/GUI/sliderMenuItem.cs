@@ -201,11 +201,11 @@ namespace Aldanex.GUI
             {
                 // Each step moves the knob 17.78 pixels, so position 10 sits about 178 pixels
                 // along the back; while selected the knob also bobs upward with the pulse.
-                this.sliderOff = new Vector2((float)(this.sliderPos * 17.78f), -pulse.scaleFloat(10)) + this.backOff;
+                this.sliderOff = new Vector2(this.sliderPos * 17.78f, -pulse.scaleFloat(10)) + this.backOff;
             }
             else
             {
-                this.sliderOff = this.backOff + new Vector2((float)(this.sliderPos * 17.78f), 0);
+                this.sliderOff = this.backOff + new Vector2(this.sliderPos * 17.78f, 0);
             }
         }
         

@@ -64,7 +64,7 @@ namespace Aldanex.Gamestate
             {
                 // Centring uses a fixed screen width of 1280, half of which is 640, and ignores
                 // position.X. For example, a width of 400 gives an X of 440.
-                menuRect = new Rectangle(640 - (int)(size.X / 2f), (int)position.Y, (int)size.X, (int)size.Y);
+                menuRect = new Rectangle(MintGame.SCREENW / 2 - (int)(size.X / 2f), (int)position.Y, (int)size.X, (int)size.Y);
             }
             else
             {

@@ -56,7 +56,7 @@ namespace Aldanex.Gamestate
 			activeDialogs = new List<GameDialog>();
 			// Backdrops are always stretched to this fixed 1280x720 rectangle, whatever the
 			// texture size.
-			screenRect = new Rectangle(0, 0, 1280, 720);
+			screenRect = new Rectangle(0, 0, MintGame.SCREENW, MintGame.SCREENH);
 		}
 
 		/// <summary>
@@ -170,8 +170,7 @@ namespace Aldanex.Gamestate
 			}
 
 			bool found = false;
-			int origTarg = 0;
-			origTarg = activeDialogs.Count - 1;
+			int origTarg = activeDialogs.Count - 1;
 			// Searches from the top down, so the highest copy on the stack is the one found.
 			for(; origTarg > -1; origTarg--)
 			{

@@ -47,7 +47,7 @@ namespace Aldanex.Gamestate
         public Texture2D fadeImg;
 
         //Drawables
-        protected SpriteBatch i;
+        protected SpriteBatch screenBatch;
 
         // Safezone Utility
         public bool showSafeZone;
@@ -138,7 +138,7 @@ namespace Aldanex.Gamestate
             base.LoadContent();
 
             //Create SpriteBatch
-            i = new SpriteBatch(GraphicsDevice);
+            screenBatch = new SpriteBatch(GraphicsDevice);
 
             //Test font
             mainFont = Content.Load<SpriteFont>("Shared/Fonts/MainYellow");
@@ -609,14 +609,14 @@ namespace Aldanex.Gamestate
             }
             else
             {
-                cTransition.draw(this.i);
+                cTransition.draw(this.screenBatch);
             }
 
             if (showSafeZone && safeZone != null)
             {
-                i.Begin();
-                i.Draw(safeZone, new Rectangle(0, 0, SCREENW, SCREENH), Color.White);
-                i.End();
+                screenBatch.Begin();
+                screenBatch.Draw(safeZone, new Rectangle(0, 0, SCREENW, SCREENH), Color.White);
+                screenBatch.End();
             }
             base.Draw(gameTime);
             

@@ -33,7 +33,7 @@ namespace Aldanex.GUI.Modifiers
         {
             freq = _freq;
             // Period in milliseconds per beat: 2 beats per second gives 500.
-            period = 1000 / (float)_freq;
+            period = 1000 / _freq;
 
             variation = _variation;
             theRect = new Rectangle();
@@ -57,7 +57,7 @@ namespace Aldanex.GUI.Modifiers
         {
             // Step per frame is freq times variation per second; with freq 2, variation 0.2 and 16
             // ms this adds 0.0064.
-            float varVal = (float)(freq * variation) / 1000 * gameTime.ElapsedGameTime.Milliseconds;
+            float varVal = freq * variation / 1000 * gameTime.ElapsedGameTime.Milliseconds;
             currentVar += varVal * varDir;
 
             // Direction flips only after the value passes a bound, so it can overshoot by up to

@@ -34,7 +34,7 @@ namespace Aldanex.GUI.Modifiers
         {
                 // Step per frame is freq × variation per second; with freq 2, variation 0.2 and a
                 // 16 ms frame, that gives 0.0064.
-                float step = (float)(freq * variation) / 1000.0F * (float)gameTime.ElapsedGameTime.Milliseconds;
+                float step = freq * variation / 1000.0F * (float)gameTime.ElapsedGameTime.Milliseconds;
                 currentVar += step * varDir;
                 // The direction flips only after the bound has been passed, so currentVar can go a
                 // little past ±variation/2 before it turns back.

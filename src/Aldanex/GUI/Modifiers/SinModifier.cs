@@ -10,7 +10,7 @@ namespace Aldanex.GUI.Modifiers
     /// </summary>
     public class SinModifier : IGUIModifier
     {
-        private float degPerCycle;
+        private float degPerMilli;
 
         private float freq;
         private float period;
@@ -34,7 +34,7 @@ namespace Aldanex.GUI.Modifiers
             this.currentAngle = 0;
             // This is degrees per millisecond. For example, _freq 2 gives 360 * 2 / 1000 = 0.72
             // degrees/ms, so one cycle takes 500 ms.
-            this.degPerCycle = 360f * _freq/1000f;
+            this.degPerMilli = 360f * _freq/1000f;
         }
 
         public void reset()
@@ -46,7 +46,7 @@ namespace Aldanex.GUI.Modifiers
         {
             // ElapsedGameTime.Milliseconds is only the millisecond part of the elapsed time, so
             // frames of one second or longer lose their whole seconds.
-            float dAng = gameTime.ElapsedGameTime.Milliseconds * degPerCycle;
+            float dAng = gameTime.ElapsedGameTime.Milliseconds * degPerMilli;
 
             // Wrapping at 360 keeps the angle from growing without bound.
             this.currentAngle = (this.currentAngle + dAng) % 360;

@@ -32,7 +32,7 @@ namespace Aldanex.Interface.Transitions
             fin = false;
             
             fadeImg = MintGame.instance.fadeImg;
-            screenRect = new Rectangle(0, 0, 1280, 720);
+            screenRect = new Rectangle(0, 0, MintGame.SCREENW, MintGame.SCREENH);
         }
         /// <summary>
         /// A negative time or a null image throws InvalidOperationException. A fadeTime of 0 would
@@ -51,7 +51,7 @@ namespace Aldanex.Interface.Transitions
             fadeTime = _fadeTime;
             delay = fadeTime;
             fadeImg = _fadeImg;
-            screenRect = new Rectangle(0, 0, 1280, 720);
+            screenRect = new Rectangle(0, 0, MintGame.SCREENW, MintGame.SCREENH);
         }
         public void begin(IChangeable _from, IChangeable _to)
         {
