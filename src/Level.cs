@@ -597,7 +597,7 @@ public class Level
             levelData[x, y].frozen = false;
             // 50 px cells, so +25 is the cell centre. For example, x = 2 gives 100 + 370 + 25 =
             // 495.
-            Aldanex.Particles.Instance.Manager.fireEffect("unfreeze", new Vector2(x * Match3Piece.BLOCK_SIZE + LevelOffsetX + 25, y * Match3Piece.BLOCK_SIZE + LevelOffsetY + 25), 50 ,"m3level");
+            Aldanex.Particles.Instance.Manager.fireEffect("unfreeze", Match3Piece.getScreenPosition(this, x, y, 25, 25), 50 ,"m3level");
             Aldanex.Audio.Instance.Manager.playSound("unlock", 200);
 
             //if no more forcefields, disable the powerup
@@ -631,7 +631,7 @@ public class Level
             levelData[x, y].doublePaint = false;
             levelData[x, y].painted = true;
             Aldanex.Audio.Instance.Manager.playSound("matchbrick", 200);
-            Aldanex.Particles.Instance.Manager.fireEffect("armourbreak", new Vector2(x * Match3Piece.BLOCK_SIZE + LevelOffsetX + 25, y * Match3Piece.BLOCK_SIZE + LevelOffsetY + 25), 50, "m3level");
+            Aldanex.Particles.Instance.Manager.fireEffect("armourbreak", Match3Piece.getScreenPosition(this, x, y, 25, 25), 50, "m3level");
         }
         else
         {
@@ -639,7 +639,7 @@ public class Level
             {
                 levelData[x, y].painted = false;
                 Aldanex.Audio.Instance.Manager.playSound("matchbrick", 200);
-                Aldanex.Particles.Instance.Manager.fireEffect("icebreak", new Vector2(x * Match3Piece.BLOCK_SIZE + LevelOffsetX + 25, y * Match3Piece.BLOCK_SIZE + LevelOffsetY + 25), 50, "m3level");
+                Aldanex.Particles.Instance.Manager.fireEffect("icebreak", Match3Piece.getScreenPosition(this, x, y, 25, 25), 50, "m3level");
             }
         }
     }

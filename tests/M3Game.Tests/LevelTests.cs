@@ -111,7 +111,7 @@ public class LevelTests
         List<Match3Piece> pieces = (List<Match3Piece>)GameFixture.Get(l, "gamePieces");
         int index = pieces.FindIndex(pieces.IndexOf(selected) + 1, m => l.isMasked(m.gridX, m.gridY));
         Match3Piece masked = pieces[index];
-        Rectangle cell = new Rectangle(masked.gridX * 50 + l.LevelOffsetX, masked.gridY * 50 + l.LevelOffsetY, 50, 50);
+        Rectangle cell = Match3Piece.getRect(l, masked.gridX, masked.gridY, 0, 0);
         Color[] drawn = f.DrawFrame(cell);
         pieces.RemoveAt(index);
         Color[] without = f.DrawFrame(cell);

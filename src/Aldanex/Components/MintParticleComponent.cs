@@ -210,26 +210,12 @@ namespace Aldanex.Components
         }
 
         /// <summary>
-        /// Adds to the named group, creating the group on first use. Groups are created under the
-        /// lock of the group table, which the worker thread holds while it looks groups up.
+        /// Adds to the named group through addInstance, which creates the group on first use under
+        /// the lock of the group table, the lock the worker thread holds while it looks groups up.
         /// </summary>
         public void fireEffect(string effect, Vector2 _position, int life, string group)
         {
-            particleEffectInstance nInst = createEffect(effect, _position, life);
-
-            //lock this group
-            lock (instances)
-            {
-                if (!instances.ContainsKey(group))
-                {
-                    instances[group] = new List<particleEffectInstance>();
-                }
-            }
-
-            lock (instances[group])
-            {
-                instances[group].Add(nInst);
-            }
+            addInstance(createEffect(effect, _position, life), group);
         }
 
         public void addInstance(particleEffectInstance nInst, string group)
